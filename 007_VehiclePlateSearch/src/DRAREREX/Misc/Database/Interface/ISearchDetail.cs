@@ -1,0 +1,10 @@
+namespace DRAREREX.Misc.Database.Interface;
+
+public interface ISearchDetail
+{
+    /// <summary>
+    /// Конвертирует в запрос
+    /// </summary>
+    /// <returns></returns>
+    string ToQuery();
+}
