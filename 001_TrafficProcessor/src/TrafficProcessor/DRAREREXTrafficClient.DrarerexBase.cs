@@ -161,6 +161,8 @@ namespace TrafficProcessor
 
         public void GetQueueCount()
         {
+            if (m_DrarerexProcessingModule != null)
+                m_DrarerexProcessingModule.SendQueueCount();
         }
 
 		#endregion

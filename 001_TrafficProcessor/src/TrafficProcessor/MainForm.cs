@@ -393,10 +393,16 @@ namespace TrafficProcessor {
         }
 
         private void OnAboutShow(object sender, EventArgs e) {
+            About about = new About();
+            about.ShowDialog(this);
         }
 
-        private string StringMissedError() {
-            return null;
+        /// <summary>
+        /// The text that the resources hold under the calling property's name, or the StringMissed
+        /// text when they hold none.
+        /// </summary>
+        private string StringMissedError([System.Runtime.CompilerServices.CallerMemberName] string name = null) {
+            return Properties.Resources.ResourceManager.GetString(name, Properties.Resources.Culture) ?? Properties.Resources.StringMissed;
         }
 
         #region IIntellectCoreSenderEvents Members

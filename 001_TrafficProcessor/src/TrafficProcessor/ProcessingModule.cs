@@ -67,6 +67,21 @@ namespace TrafficProcessor
             _worker.Place(incident);
         }
 
+        /// <summary>
+        /// Sends the vehicle count of the current period through OnSendQueueCount; without
+        /// queue_count_sw it reports NotInQueueCountModeException instead.
+        /// </summary>
+        public void SendQueueCount()
+        {
+            lock (syncCalculators)
+            {
+                if (_settings.queue_count_sw)
+                    CSU.Call(this, OnSendQueueCount, _calculators[(int)TrafficCalculators.Data].VehicleCounter);
+                else
+                    error(new NotInQueueCountModeException());
+            }
+        }
+
         #region events
 
         public event EventHandler OnStarted;

@@ -1,0 +1,10 @@
+namespace TrafficProcessor
+{
+    /// <summary>
+    /// Keys of ProcessingModule's calculators.
+    /// </summary>
+    public enum TrafficCalculators
+    {
+        Data
+    }
+}
