@@ -28,7 +28,8 @@ namespace TrafficProcessor
 		}
 
 		/// <summary>
-		/// Writes the whole InnerException chain to Trace by recursing once per level.
+		/// Writes the whole InnerException chain to Trace, and each message to the log, by recursing
+		/// once per level.
 		/// </summary>
 		public void OnError(object sender, ContainingEventArgs<System.Exception> e)
 		{
@@ -42,6 +43,7 @@ namespace TrafficProcessor
                 if (e.Data.Message != null)
                 {
                     System.Diagnostics.Trace.WriteLine(string.Format("Error: {0}", e.Data.Message));
+                    Logger.Instance.WriteLine(string.Format("Error: {0}", e.Data.Message));
                 }
                 if (e.Data.InnerException != null)
                 {

@@ -20,6 +20,7 @@ namespace TrafficProcessor
             _worker = new SeparateThreadModule(true);
             _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(workCompleted);
             _worker.OnProcessIteration += new SeparateThreadModule.OneIterationHandler(processIteration);
+            _writer.OnError += (sender, e) => error(e.Data);
             _controller.Register(new CEAProcessor<DeviceLaneSettings>(_writer.WriteDeviceLaneSettings));
             _controller.Register(new CEAProcessor<TrafficData>(_writer.WriteTrafficData));
             _controller.Register(new CEAProcessor<TrafficIncident>(_writer.WriteTrafficIncident));
