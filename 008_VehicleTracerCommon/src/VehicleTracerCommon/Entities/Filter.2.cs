@@ -36,7 +36,7 @@ namespace VehicleTracerCommon.Entities
         /// <summary>
         /// The base does nothing with a stored criterion.
         /// </summary>
-        public virtual void SetCriteria(Filter<Interfaces.ITracerMessage>.Criteria criteria)
+        public virtual void SetCriteria(Filter<ITracerMessage>.Criteria criteria)
         {
         }
 

@@ -637,7 +637,7 @@ namespace VehicleTracerCommon.GUI
                 if (country != null)
                 {
                     countryName = country.Name;
-                    Region region = country[_msg.Region];
+                    Interfaces.Region region = country[_msg.Region];
 
                     if (region != null)
                         countryName = countryName + ": " + region.Name;
