@@ -4,7 +4,8 @@ using VehicleTracerCommon.Interfaces;
 namespace VehicleTracerCommon
 {
     /// <summary>
-    /// The kind of change applied to a message through Change.
+    /// The kind of change applied to a message through Change. VehicleTracer and VehicleTraceUI name
+    /// the same changes by the names after Error.
     /// </summary>
     public enum MessageChange
     {
@@ -13,6 +14,14 @@ namespace VehicleTracerCommon
         AddComment,
         Prepare,
         Error,
+        ManualClosing = ManualAlarm,
+        Alarm = ManualAlarm,
+        ProcessiongClosing = Accept,
+        Approve = Accept,
+        CommentChanging = AddComment,
+        WriteNote = AddComment,
+        ProcessingPending = Prepare,
+        ProcessingError = Error,
     }
 
     /// <summary>

@@ -58,7 +58,7 @@ namespace VehicleTracerCommon.Entities
                 if (prop.GetType() != source) throw new ArgumentException("filter_values must be the same type with field_name!");
         }
 
-        public void AddCriteria(string field_name, VehicleTracerCommon.Interfaces.FilterOperation filter_operation, object[] filter_values)
+        public void AddCriteria(string field_name, VehicleTracerCommon.Interfaces.FilterOperation filter_operation, params object[] filter_values)
         {
             // The factory is required, so criteria can only be added after one is set.
             if (_repositoryCriteries == null) throw new NullReferenceException("IRepositoryCriteriesFactory was not set!");

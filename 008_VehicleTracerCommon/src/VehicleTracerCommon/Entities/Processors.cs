@@ -50,7 +50,7 @@ namespace VehicleTracerCommon.Entities
     class IntProcessor : CriteriaComparer<int>
     {
         private static FilterOperation[] _allow_operation = new FilterOperation[]
-        { FilterOperation.BETWEEN, FilterOperation.EQUAL, FilterOperation.LESS, FilterOperation.MORE, FilterOperation.OR };
+        { FilterOperation.BETWEEN, FilterOperation.EQUAL, FilterOperation.NOTEQUAL, FilterOperation.LESS, FilterOperation.MORE, FilterOperation.OR };
 
         /// <summary>
         /// BETWEEN includes both ends, so {10, 20} accepts 10 and 20. If the first bound is larger,
@@ -62,6 +62,8 @@ namespace VehicleTracerCommon.Entities
             {
                 case (FilterOperation.EQUAL):
                     return (field_value == _filter_values[0]);
+                case (FilterOperation.NOTEQUAL):
+                    return (field_value != _filter_values[0]);
                 case (FilterOperation.BETWEEN):
                     return (field_value >= _filter_values[0] && field_value <= _filter_values[1]);
                 case (FilterOperation.LESS):

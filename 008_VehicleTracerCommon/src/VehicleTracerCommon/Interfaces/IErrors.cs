@@ -18,12 +18,18 @@ namespace VehicleTracerCommon.Interfaces
     }
 
     /// <summary>
-    /// Numeric values are fixed explicitly, so Ok is always 0 and Error is always 1.
+    /// Numeric values are fixed explicitly, so Ok is always 0 and Error is always 1. A higher value
+    /// is a worse state; None, NoError, NA and Normal are the names of Ok that VehicleTracer uses.
     /// </summary>
     public enum ErrorStatus
     {
         Ok = 0,
-        Error = 1
+        Error = 1,
+        Critical = 2,
+        None = Ok,
+        NoError = Ok,
+        NA = Ok,
+        Normal = Ok
     }
 
     public interface IErrorsList

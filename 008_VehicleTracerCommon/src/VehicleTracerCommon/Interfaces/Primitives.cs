@@ -134,6 +134,15 @@ namespace VehicleTracerCommon.Interfaces
         /// Ends with
         /// </summary>
         ENDSWITH,
+
+        /// <summary>
+        /// Not equal
+        /// </summary>
+        NOTEQUAL,
+
+        Between = BETWEEN,
+        Equal = EQUAL,
+        NotEqual = NOTEQUAL,
     }
 
     /// <summary>
@@ -145,7 +154,7 @@ namespace VehicleTracerCommon.Interfaces
         /// <summary>
         /// Each call adds one more criterion to the filter.
         /// </summary>
-        void AddCriteria(string field_name, FilterOperation filter_operation, object[] filter_values);
+        void AddCriteria(string field_name, FilterOperation filter_operation, params object[] filter_values);
         void AddCriterias(IFilterSource source);
         /// <summary>
         /// Removes all criteria that have been added.
