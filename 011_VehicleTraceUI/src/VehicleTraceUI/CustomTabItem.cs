@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using VehicleTracerCommon.Interfaces;
-using VehicleTracerCommon.Settings;
 
 namespace VehicleTraceUI {
     /// <summary>

@@ -56,7 +56,7 @@ namespace VehicleTraceUI {
             Loaded += new RoutedEventHandler(onLoaded);
             // This replaces any container style. Items stretch to the full width and have no
             // padding.
-            ItemContainerStyle = new Style(typeof(ListBoxItem));
+            ItemContainerStyle = new System.Windows.Style(typeof(ListBoxItem));
             ItemContainerStyle.Setters.Add(new Setter(HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
             ItemContainerStyle.Setters.Add(new Setter(PaddingProperty, new Thickness(0)));
         }

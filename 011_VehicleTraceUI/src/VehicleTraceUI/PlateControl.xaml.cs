@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using VehicleTracerCommon.Interfaces;
-using VehicleTracerCommon.Settings;
-using VehicleTracerCommon.Plates;
 
 namespace VehicleTraceUI {
     public partial class PlateControl: UserControl {
