@@ -15,7 +15,6 @@ using DRAREREX.Misc.UICtrl;
 using log4net;
 using System.Globalization;
 using System.Diagnostics;
-using VehicleTracerCommon.UICtrl;
 using VehicleTracer.Intellect;
 using VehicleTracer.Events;
 using VehicleTracer.GUI;
@@ -379,7 +378,7 @@ namespace VehicleTracer
 			}
 
 			var archMessageInfo = new MessageVideoArchInfo(cam, detector.SecondaryCamera,
-				detector.SydelixSlaveCams.ToArray(), _settings.ControlMonitor, startTime);
+				detector.IntlabSlaveCams.ToArray(), _settings.ControlMonitor, startTime);
 
 			CSU.Call(this, OnShowVideoArch, archMessageInfo);
 		}

@@ -1,4 +1,4 @@
-using DRAREREX.Clients.Interfaces;
+using DRAREREX.Clients.Interface;
 using DRAREREX.Misc;
 using DRAREREX.Misc.UICtrl;
 using DRAREREX.Clients.Implementation;

@@ -8,7 +8,7 @@ using VehicleTracer.Interfaces;
 using VehicleTracer.Intellect;
 using VehicleTracerCommon;
 using VehicleTracerCommon.Interfaces;
-using VehicleTracerCommon.Misc;
+using VehicleTracerCommon.Entities;
 namespace VehicleTracer.GUI
 {
   public partial class MainForm : BaseMainForm

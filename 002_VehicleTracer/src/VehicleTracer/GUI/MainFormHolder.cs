@@ -303,7 +303,7 @@ namespace VehicleTracer.GUI
     {
       var list = sender as VehicleTracerCommon.Interfaces.IErrorsList;
       if (list != null)
-        _wpfForm.HasErrors = (list.Status != VehicleTracerCommon.ErrorStatus.NoError);
+        _wpfForm.HasErrors = (list.Status != VehicleTracerCommon.Interfaces.ErrorStatus.NoError);
     }
 
     private void onAlertInserted(object sender, EventArgs e)

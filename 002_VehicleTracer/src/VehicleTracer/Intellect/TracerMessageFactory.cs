@@ -15,7 +15,7 @@ namespace VehicleTracer.Intellect
         /// code picks the violation sound; a code that matches no violation is treated as a
         /// possible watch-list database hit.
         /// </summary>
-        public static ITracerMessage CreateTracerMessage(Msg msg, TracerClient client)
+        public static ITracerMessage CreateTracerMessage(this Msg msg, TracerClient client)
         {
             if(msg == null || client == null || client.Settings == null)return null;
             var settings = client.Settings;
@@ -103,7 +103,7 @@ namespace VehicleTracer.Intellect
         /// <summary>
         /// Returns null and writes a trace line on any failure while reading the parameters.
         /// </summary>
-        public static IDetector CreateDetector(Msg msg)
+        public static IDetector CreateDetector(this Msg msg)
         {
             try
             {
@@ -148,7 +148,7 @@ namespace VehicleTracer.Intellect
             return accessPoint;
         }
 
-        public static ICamSetting CreateCam(Msg msg)
+        public static ICamSetting CreateCam(this Msg msg)
         {
             try
             {
@@ -169,7 +169,7 @@ namespace VehicleTracer.Intellect
         /// The parameters read through msg directly, and radar_valid_thru, are not guarded by
         /// MsgHelper; any exception they throw becomes a null result.
         /// </summary>
-        public static IRadarSetting CreateRadar(Msg msg)
+        public static IRadarSetting CreateRadar(this Msg msg)
         {
             try
             {
@@ -189,7 +189,7 @@ namespace VehicleTracer.Intellect
             return null;
         }
 
-        public static SearchDatabase CreateDB(Msg msg,TracerClient client)
+        public static SearchDatabase CreateDB(this Msg msg,TracerClient client)
         {
             if(msg != null && client != null && client.Settings != null)
             {
@@ -199,7 +199,7 @@ namespace VehicleTracer.Intellect
 
             return null;
         }
-        public static IErrorRecord CreateDBError(Msg msg, TracerClient client)
+        public static IErrorRecord CreateDBError(this Msg msg, TracerClient client)
         {
             var dbase = CreateDB(msg,client);
             if(dbase != null)

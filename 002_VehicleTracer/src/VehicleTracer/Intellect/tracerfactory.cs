@@ -17,7 +17,7 @@ namespace VehicleTracer.Intellect
     /// Reads every client setting from one configuration message; integer flags count as set only
     /// when greater than zero.
     /// </summary>
-    public static TracerClientSettings CreateTracerClientSettings(Msg msg)
+    public static TracerClientSettings CreateTracerClientSettings(this Msg msg)
     {
       var ret = new TracerClientSettings
       {
@@ -167,7 +167,7 @@ namespace VehicleTracer.Intellect
     /// Builds the outgoing VEHICLE_TRACER command for a change. A null info gives null. Every
     /// change other than the two closings is sent as a comment update.
     /// </summary>
-    public static Msg CreateChangedMessage(MessageChangesInfo info, string clientId)
+    public static Msg CreateChangedMessage(this MessageChangesInfo info, string clientId)
     {
       if (info == null)
         return null;
@@ -202,7 +202,7 @@ namespace VehicleTracer.Intellect
     /// Reads an incoming change; the action names end in _CHANGED, _PREPARE or _ERROR, and any
     /// other action counts as a comment change.
     /// </summary>
-    public static MessageChangesInfo CreateChangesInfo(Msg msg)
+    public static MessageChangesInfo CreateChangesInfo(this Msg msg)
     {
       var ret = new MessageChangesInfo();
       ret.MessageId = MsgHelper.GetParam(msg, "event_id");
