@@ -57,14 +57,15 @@ namespace DRAREREX.Misc
         public string Action { get; set; }
 
         /// <summary>
-        /// The source id read as a Guid; Guid.Empty when it is not one.
+        /// The guid that the core gives the message (its "guid" parameter), which stays the same
+        /// wherever the message is delivered; Guid.Empty when it has none.
         /// </summary>
         public Guid SourceGuid
         {
             get
             {
                 Guid guid;
-                return Guid.TryParse(SourceId, out guid) ? guid : Guid.Empty;
+                return Guid.TryParse(GetParam("guid"), out guid) ? guid : Guid.Empty;
             }
         }
 

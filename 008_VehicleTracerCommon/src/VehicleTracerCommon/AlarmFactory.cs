@@ -208,6 +208,10 @@ namespace VehicleTracerCommon
         {
             return checkAlarm(alarmCode, EAlarmType.BEHIND_CROSSROAD);
         }
+        public static bool CheckBehindCrosswalkAlarm(int alarmCode)
+        {
+            return checkAlarm(alarmCode, EAlarmType.BEHIND_CROSSWALK);
+        }
 
         public static bool CheckParkingAlarm(int alarmCode)
         {

@@ -50,6 +50,11 @@ namespace VehicleTracer.Intellect
                 variantProperties.Sound = settings.RedLightSoundFile;
             }
             else
+            if(AlarmFactory.CheckBehindCrosswalkAlarm(variantProperties.AlarmCode))
+            {
+                variantProperties.Sound = settings.BehindCrosswalkSoundFile;
+            }
+            else
             if(AlarmFactory.CheckParkingAlarm(variantProperties.AlarmCode))
             {
                 variantProperties.Sound = settings.ParkingAlarmSoundFile;
