@@ -100,11 +100,11 @@ namespace Lprdb
 
                 if (bcompressed)
                 {
-                    // The compressed payload is the JSON object {"data": [...]}, gzipped, then
+                    // The compressed payload is the JSON object {"rows": [...]}, gzipped, then
                     // base64 encoded into compressedData. In that case rows stays null.
                     var json_stream = (new
                     {
-                        data = rows
+                        rows = rows
                     }).ToStream();
                     using (var zipstream = new System.IO.MemoryStream())
                     {

@@ -1,6 +1,7 @@
 // Part of the SQL Server stand-in: the T-SQL that the programs send, made fit for PostgreSQL.
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace SqlServer
 {
@@ -8,10 +9,15 @@ namespace SqlServer
     {
         /// <summary>
         /// [name] becomes name (or "name" when it is no plain identifier) and N'text' becomes 'text';
-        /// text inside string literals stays as it is.
+        /// text inside string literals stays as it is. Table hints WITH (NOLOCK) go, and a statement
+        /// that starts SELECT TOP n ends LIMIT n instead.
         /// </summary>
         public static string Sql(string tsql)
         {
+            tsql = Regex.Replace(tsql, @"\s+WITH\s*\(\s*NOLOCK\s*\)", " ", RegexOptions.IgnoreCase);
+            var top = Regex.Match(tsql, @"^\s*SELECT\s+TOP\s+(\d+)\s", RegexOptions.IgnoreCase);
+            if (top.Success)
+                tsql = "SELECT " + tsql.Substring(top.Length) + " LIMIT " + top.Groups[1].Value;
             var sql = new StringBuilder(tsql.Length);
             for (int i = 0; i < tsql.Length; i++)
             {

@@ -110,3 +110,36 @@ CREATE OR REPLACE FUNCTION dbo.spSetRoadEvent(ID uuid, EventTime timestamp, Type
     INSERT INTO dbo.RoadEvents (ID, EventTime, TypeID, LaneID, ZoneID, VenNum, ImgPath, VideoPath)
     VALUES (spSetRoadEvent.ID, spSetRoadEvent.EventTime, spSetRoadEvent.TypeID, spSetRoadEvent.LaneID, spSetRoadEvent.ZoneID,
             spSetRoadEvent.VenNum, spSetRoadEvent.ImgPath, spSetRoadEvent.VideoPath) $$;
+
+-- The plate lists of Lprdb (connection string lprdb): the store behind its REST API, which an LPRDB
+-- object set up as the internal database also looks plates up in.
+
+CREATE TABLE IF NOT EXISTS dbo.LprdbPlates (
+    id uuid PRIMARY KEY,
+    db_id uuid NOT NULL,
+    plate text NOT NULL,
+    is_active integer NOT NULL DEFAULT 1,
+    create_date timestamp NOT NULL,
+    finish_date timestamp NOT NULL,
+    comment text,
+    user_name text,
+    deleted integer NOT NULL DEFAULT 0,
+    rights text,
+    server_name text,
+    revisions text
+);
+
+-- An external plate list that an LPRDB object can be set up to search, with a small data set.
+
+CREATE TABLE IF NOT EXISTS dbo.WantedPlates (
+    plate text PRIMARY KEY,
+    owner text,
+    reason text
+);
+
+INSERT INTO dbo.WantedPlates (plate, owner, reason) VALUES
+    ('A123BC77', 'Ivanov', 'stolen'),
+    ('B456OP99', 'Petrov', 'unpaid fines'),
+    ('K%77', NULL, 'pattern: K, any, 77'),
+    ('M777MM50', 'Sidorov', 'wanted')
+ON CONFLICT (plate) DO NOTHING;

@@ -112,6 +112,18 @@ namespace DRAREREX.Misc
             return StringEncoder.DecodeBase64(GetParam(name));
         }
 
+        /// <summary>
+        /// The parameters in their order.
+        /// </summary>
+        public IEnumerable<KeyValuePair<string, string>> Params
+        {
+            get
+            {
+                foreach (var name in _names)
+                    yield return new KeyValuePair<string, string>(name, _params[name]);
+            }
+        }
+
         public bool ContainsParam(string name)
         {
             return name != null && _params.ContainsKey(name);

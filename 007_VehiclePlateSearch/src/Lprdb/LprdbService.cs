@@ -47,6 +47,7 @@ namespace Lprdb
 
     public class JsonAnswer
     {
+      [Newtonsoft.Json.JsonProperty("result")]
       public string Status { get; set; }
       public string Id { get; set; }
       public string Error { get; set; }

@@ -9,13 +9,13 @@ namespace Remote
   /// </summary>
   public static class StreamTools
   {
-    public static Stream ToStream<T>(T value)
+    public static Stream ToStream<T>(this T value)
     {
       var data = JsonConvert.SerializeObject(value, Formatting.Indented, new JsonSerializerSettings() { DateFormatString = "yyyy-MM-ddTHH:mm:ss.fff" });
       return new MemoryStream(Encoding.UTF8.GetBytes(data));
     }
 
-    public static T FromStream<T>(Stream stream)
+    public static T FromStream<T>(this Stream stream)
     {
       // Disposing the reader also disposes the passed stream.
       using (var reader = new StreamReader(stream))

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Lprdb.InterfaceClient;
-using CSharpMisc;
+
 using Diagnostics = System.Diagnostics;
 
 namespace Lprdb.ImplementClient

@@ -1,5 +1,4 @@
 using DRAREREX.Clients.Implementation;
-using DRAREREX.Clients.Service;
 using DRAREREX.Misc;
 using Lprdb;
 using Remote;
@@ -81,16 +80,18 @@ namespace Lprdb.ImplementClient
         }
 
         /// <summary>
-        /// The Guid is written in hyphenated "D" form; local and remote URLs both use port 10003.
+        /// The Guid is written in hyphenated "D" form. The local URL uses the port of the settings,
+        /// and so does a remote address that gives none ("host:port" gives its own).
         /// </summary>
         private string toUrl(LprDb lprdb, string action)
         {
-            return string.Format("http://{0}:10003/lprdb/{1}/{2}", lprdb.IpAddress, lprdb.Guid.ToString("D"), action);
+            var address = lprdb.IpAddress.Contains(":") ? lprdb.IpAddress : lprdb.IpAddress + ":" + Properties.Settings.Default.Port;
+            return string.Format("http://{0}/lprdb/{1}/{2}", address, lprdb.Guid.ToString("D"), action);
         }
 
         private string toUrl(Guid id, string action)
         {
-            return string.Format("http://127.0.0.1:10003/lprdb/{0}/{1}", id.ToString("D"), action);
+            return string.Format("http://127.0.0.1:{0}/lprdb/{1}/{2}", Properties.Settings.Default.Port, id.ToString("D"), action);
         }
 
         /// <summary>
