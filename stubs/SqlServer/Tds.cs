@@ -224,9 +224,12 @@ namespace SqlServer
             return Byte(0xE3).UInt16((ushort)(1 + 1 + text.Length + 1 + oldText.Length)).Byte(type).BVarChar(value).BVarChar(old);
         }
 
-        public TdsWriter Done(byte token, ushort status, long rows)
+        /// <summary>
+        /// command is the kind of statement done; 0xC1 is SELECT.
+        /// </summary>
+        public TdsWriter Done(byte token, ushort status, long rows, ushort command = 0xC1)
         {
-            return Byte(token).UInt16(status).UInt16(0xC1).Int64(rows);
+            return Byte(token).UInt16(status).UInt16(command).Int64(rows);
         }
 
         public void ColumnMetadata(IList<Column> columns)

@@ -283,8 +283,11 @@ namespace SqlServer
                     }
                     answer.Done(doneToken, DoneCount | DoneMore, rows);
                 } while (reader.NextResult());
+                // SqlClient counts the rows of a DONE only when its command is not a SELECT.
                 if (doneToken == 0xFD)
-                    answer.Done(0xFD, (ushort)(reader.RecordsAffected >= 0 ? DoneCount : 0), Math.Max(0, reader.RecordsAffected));
+                    answer.Done(0xFD, (ushort)(reader.RecordsAffected >= 0 ? DoneCount : 0), Math.Max(0, reader.RecordsAffected), 0);
+                else if (reader.RecordsAffected >= 0)
+                    answer.Done(0xFF, DoneCount | DoneMore, reader.RecordsAffected, 0);
             }
             if (outputs != null)
                 for (int i = 0; i < outputs.Count; i++)

@@ -115,7 +115,7 @@ CREATE OR REPLACE FUNCTION dbo.spSetRoadEvent(ID uuid, EventTime timestamp, Type
 -- object set up as the internal database also looks plates up in.
 
 CREATE TABLE IF NOT EXISTS dbo.LprdbPlates (
-    id uuid PRIMARY KEY,
+    id uuid NOT NULL,
     db_id uuid NOT NULL,
     plate text NOT NULL,
     is_active integer NOT NULL DEFAULT 1,
@@ -126,7 +126,8 @@ CREATE TABLE IF NOT EXISTS dbo.LprdbPlates (
     deleted integer NOT NULL DEFAULT 0,
     rights text,
     server_name text,
-    revisions text
+    revisions text,
+    PRIMARY KEY (db_id, id)
 );
 
 -- An external plate list that an LPRDB object can be set up to search, with a small data set.
