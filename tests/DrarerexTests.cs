@@ -47,7 +47,8 @@ namespace Tests
             Assert.Equal(string.Empty, msg.GetParam("missing"));
             Assert.Equal(0, msg.GetParamAsInt32("x"));
             Assert.Equal(0, msg.GetParamAsDouble("missing"));
-            Assert.Equal(string.Empty, new Msg((string)null).ToString().Replace("|", ""));
+            Assert.Equal(string.Empty, new Msg((string)null).ToString());
+            Assert.Equal("a<1>", new Msg("a<1>").ToString());
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Threading;
 using DRAREREX.Misc;
 using TrafficProcessor;
 using Xunit;
@@ -94,12 +95,14 @@ namespace Tests
             Assert.True(errors.TryTake(out error, 10000));
             Assert.Contains("Id not found", error.Message);
 
-            // The worker ended on the failure; the next setup connects again and is written.
+            // The worker ends after reporting the failure; the next setup connects again and is
+            // written.
+            Thread.Sleep(500);
             module.Connect();
             module.SetupDeviceAndLane(Settings());
             var deadline = DateTime.Now.AddSeconds(10);
             while (Scalar("SELECT [dbo].[fGetDeviceID](@p)", "dev" + _id) == DBNull.Value && DateTime.Now < deadline)
-                System.Threading.Thread.Sleep(100);
+                Thread.Sleep(100);
             Assert.IsType<Guid>(Scalar("SELECT [dbo].[fGetDeviceID](@p)", "dev" + _id));
             module.Disconnect();
         }

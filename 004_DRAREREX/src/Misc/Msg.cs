@@ -7,7 +7,7 @@ namespace DRAREREX.Misc
 {
     /// <summary>
     /// A core message. Its text form is TYPE|ID|ACTION|name&lt;value&gt;,name&lt;value&gt;...; a text
-    /// without the three header fields holds parameters only.
+    /// without the three header fields holds parameters only, and a message without them is written so.
     /// </summary>
     public class Msg
     {
@@ -192,7 +192,9 @@ namespace DRAREREX.Misc
         public string ToString(int maxParamSize)
         {
             var text = new StringBuilder();
-            text.Append(SourceType).Append('|').Append(SourceId).Append('|').Append(Action).Append('|');
+            // A message of parameters only, as a panel's settings are, is written without the header.
+            if (SourceType.Length > 0 || SourceId.Length > 0 || Action.Length > 0)
+                text.Append(SourceType).Append('|').Append(SourceId).Append('|').Append(Action).Append('|');
             for (int i = 0; i < _names.Count; i++)
             {
                 string value = _params[_names[i]];
