@@ -10,10 +10,12 @@ namespace SqlServer
         /// <summary>
         /// [name] becomes name (or "name" when it is no plain identifier) and N'text' becomes 'text';
         /// text inside string literals stays as it is. Table hints WITH (NOLOCK) go, and a statement
-        /// that starts SELECT TOP n ends LIMIT n instead.
+        /// that starts SELECT TOP n ends LIMIT n instead. The catalogue master.dbo.sysdatabases lists
+        /// PostgreSQL's databases by name.
         /// </summary>
         public static string Sql(string tsql)
         {
+            tsql = Regex.Replace(tsql, @"\bmaster\.dbo\.sysdatabases\b", "(SELECT datname AS name FROM pg_database) AS sysdatabases", RegexOptions.IgnoreCase);
             tsql = Regex.Replace(tsql, @"\s+WITH\s*\(\s*NOLOCK\s*\)", " ", RegexOptions.IgnoreCase);
             var top = Regex.Match(tsql, @"^\s*SELECT\s+TOP\s+(\d+)\s", RegexOptions.IgnoreCase);
             if (top.Success)

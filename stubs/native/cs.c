@@ -1,8 +1,10 @@
 /* Stand-in for the host's connection-string library cs.dll, which these machines lack.
  * GetData2(name, buffer) writes into buffer the connection string that the settings file
  * /etc/drarerex/connection-strings.conf gives for name, one "name=connection string" a line
- * ('#' starts a comment); an empty string when the file or the name is absent.
- * The caller's buffer holds CS_BUFFER_SIZE characters (DrarerexConnectionString). */
+ * ('#' starts a comment); an empty string when the file or the name is absent. GetUnicodeData does
+ * the same for a caller that declares its buffer with CharSet.Auto, which Mono marshals as bytes on
+ * this platform.
+ * The caller's buffer holds CS_BUFFER_SIZE characters (DrarerexConnectionString, IntellectDatabases). */
 #include <stdio.h>
 #include <string.h>
 
@@ -27,4 +29,9 @@ void GetData2(const char *name, char *buffer)
         break;
     }
     fclose(file);
+}
+
+void GetUnicodeData(const char *name, char *buffer)
+{
+    GetData2(name, buffer);
 }

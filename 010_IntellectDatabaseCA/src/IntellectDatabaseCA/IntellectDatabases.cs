@@ -79,17 +79,16 @@ namespace IntellectDatabaseCA
             CharSet = System.Runtime.InteropServices.CharSet.Auto)]
         private static extern void GetUnicodeData(
             [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPStr)] string value,
-            char[] str);
+            [System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out] char[] str);
 
         public void InitDatabaseCsString()
         {
             try
             {
-                // The buffer holds 10240 chars, and the returned string keeps the trailing '\0'
-                // padding of any unused space.
+                // The buffer holds 10240 chars; the '\0' padding of any unused space is trimmed.
                 char[] connStr = new char[1024 * 10];
                 GetUnicodeData(m_DBRegistryName, connStr);
-                m_CsString = new string(connStr);
+                m_CsString = new string(connStr).TrimEnd('\0');
             }
             catch (System.DllNotFoundException ex)
             {
@@ -144,7 +143,7 @@ namespace IntellectDatabaseCA
         public static void RestoreBinaryFile(Session session, string BinaryKeyName, string FileName)
         {
             string selectQuery = "SELECT `Data` FROM `Binary` WHERE `Name` = ?";
-            using (View view = session.Database.OpenView(selectQuery))
+            using (Microsoft.Deployment.WindowsInstaller.View view = session.Database.OpenView(selectQuery))
             {
                 using (Record keyRecord = new Record(BinaryKeyName))
                 {
