@@ -43,7 +43,7 @@ namespace Tests
                     while ((line = reader.ReadLine()) != null)
                         _received.Add(line);
                 }
-                catch (IOException)
+                catch (Exception e) when (e is IOException || e is ObjectDisposedException)
                 {
                 }
             }) { IsBackground = true }.Start();

@@ -32,6 +32,11 @@ namespace Figures
         protected const int MAX_VERTEX = MIN_VERTEX + Vertex.DIMENSIONS - 1;
 
         /// <summary>
+        /// Количество координат вершины
+        /// </summary>
+        protected const int DIMENTIONS = Vertex.DIMENSIONS;
+
+        /// <summary>
         /// Минимальное количество вершин
         /// </summary>
         protected const int MIN_VERTEX_COUNT = 2;

@@ -18,6 +18,11 @@ namespace Figures
 		/// <summary>
 		/// полное отключение редактирования фигур
 		/// </summary>
-		NONE
+		NONE,
+
+		/// <summary>
+		/// редактирование многоугольника по вершинам
+		/// </summary>
+		POLYLINE
     }
 }

@@ -20,11 +20,17 @@ namespace DRAREREX.Misc
                 handler( sender, argument );
         }
 
-        public static void Call<T>( object sender, EventHandler<T> handler, T argument )
+        public static void Call<T>( this object sender, EventHandler<T> handler, T argument )
             where T : EventArgs
         {
             if ( handler != null )
                 handler( sender, argument );
+        }
+
+        public static void Call<T>( this EventHandler<T> handler, object sender, T argument )
+            where T : EventArgs
+        {
+            Call( sender, handler, argument );
         }
 
         /// <summary>
@@ -34,6 +40,11 @@ namespace DRAREREX.Misc
         {
             if (handler != null)
                 handler(sender, new ContainingEventArgs<T>(argument));
+        }
+
+        public static void Call<T>( this ContainingEventHandler<T> handler, object sender, T argument )
+        {
+            Call( sender, handler, argument );
         }
 
         public static void BeginInvoke<T>( Action<T> del, T param )

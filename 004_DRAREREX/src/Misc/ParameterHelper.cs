@@ -4,7 +4,7 @@ namespace DRAREREX.Misc
 
     public static class ParameterHelper
     {
-        public static T CheckNull<T>(T entity)
+        public static T CheckNull<T>(this T entity)
         {
             return CheckNull<T>( entity, typeof( T ).FullName );
         }

@@ -1,0 +1,9 @@
+namespace Figures
+{
+	/// <summary>
+	/// Ограничения для коррекции точки
+	/// </summary>
+	public class CorrectionInfo
+	{
+	}
+}

@@ -1,0 +1,98 @@
+using System.Linq;
+using DRAREREX.Serialization;
+using Figures;
+using Figures.Implementation;
+using Figures.Serialization;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Figures edited by dragging through a figure system, as the figure controls drive them.
+    /// </summary>
+    public class FiguresTests
+    {
+        private static readonly Vertex Threshold = new Vertex(0.02, 0.02);
+
+        private static void Drag(IChangeableGeometry geometry, double x0, double y0, double x1, double y1, bool accept = true)
+        {
+            geometry.BeginChange(new Vertex(x0, y0), Threshold);
+            geometry.Change(new Vertex(x1, y1), true);
+            geometry.EndChange(accept);
+        }
+
+        private static string Text(IFigure figure)
+        {
+            return string.Join(" ", figure.Contour.Select(v => string.Format("({0:0.##},{1:0.##})", v.X, v.Y)));
+        }
+
+        [Fact]
+        public void RectangleIsDrawnAndMovedByCornerEdgeAndWhole()
+        {
+            var system = new FigureSystem();
+            system.OnNeedFigure += (s, e) => e.Figure = new RectangleFigure();
+            Drag(system, 0.2, 0.2, 0.6, 0.5);
+            var figure = system.Single();
+            Assert.Equal("(0.2,0.2) (0.6,0.2) (0.6,0.5) (0.2,0.5)", Text(figure));
+
+            Drag(system, 0.6, 0.5, 0.7, 0.7);
+            Assert.Equal("(0.2,0.2) (0.7,0.2) (0.7,0.7) (0.2,0.7)", Text(figure));
+            Assert.Equal(MoveDirection.LEFT_RIGHT, system.GetMoveDirection(new Vertex(0.2, 0.4), Threshold));
+            Drag(system, 0.2, 0.4, 0.1, 0.9);
+            Assert.Equal("(0.1,0.2) (0.7,0.2) (0.7,0.7) (0.1,0.7)", Text(figure));
+            // The whole figure stays inside the frame.
+            Drag(system, 0.4, 0.4, 0.9, 0.5);
+            Assert.Equal("(0.4,0.3) (1,0.3) (1,0.8) (0.4,0.8)", Text(figure));
+            Drag(system, 0.5, 0.5, 0.1, 0.1, accept: false);
+            Assert.Equal("(0.4,0.3) (1,0.3) (1,0.8) (0.4,0.8)", Text(figure));
+        }
+
+        [Fact]
+        public void LineSnapsToTheAxes()
+        {
+            var line = new LineFigure();
+            Drag(line, 0.1, 0.1, 0.5, 0.12);
+            Assert.Equal("(0.1,0.1) (0.5,0.1)", Text(line));
+            Drag(line, 0.5, 0.1, 0.13, 0.6);
+            Assert.Equal("(0.1,0.1) (0.1,0.6)", Text(line));
+        }
+
+        [Fact]
+        public void PolygonIsDrawnByClicksAndAnIntersectingMoveIsRolledBack()
+        {
+            var polygon = new PolyLineFigure();
+            polygon.BeginChange(new Vertex(0.1, 0.1), Threshold);
+            // The pending vertex follows the cursor to each next click; a click on the first closes.
+            foreach (var point in new[] { new Vertex(0.5, 0.1), new Vertex(0.5, 0.5), new Vertex(0.1, 0.5), new Vertex(0.1, 0.1) })
+            {
+                polygon.Change(point, true);
+                polygon.BeginChange(point, Threshold);
+            }
+            Assert.Equal(EditMode.NORMAL, polygon.EditMode);
+            Assert.Equal("(0.1,0.1) (0.5,0.1) (0.5,0.5) (0.1,0.5)", Text(polygon));
+
+            Drag(polygon, 0.1, 0.1, 0.7, 0.3);
+            Assert.Equal("(0.1,0.1) (0.5,0.1) (0.5,0.5) (0.1,0.5)", Text(polygon));
+            Drag(polygon, 0.1, 0.1, 0.2, 0.05);
+            Assert.Equal("(0.2,0.05) (0.5,0.1) (0.5,0.5) (0.1,0.5)", Text(polygon));
+        }
+
+        [Fact]
+        public void FiguresAreWrittenToXmlAndReadBack()
+        {
+            var rectangle = new RectangleFigure { Id = "zone1", Caption = "Zone 1", Guid = System.Guid.NewGuid() };
+            rectangle.Setup(new[] { new Vertex(0.6, 0.5), new Vertex(0.2, 0.1) }.ToList());
+            var quadrilateral = new QuadrilateralFigure { Id = "ruler1" };
+            quadrilateral.Setup(new[] { new Vertex(0.1, 0.1), new Vertex(0.4, 0.1), new Vertex(0.5, 0.4), new Vertex(0, 0.4) }.ToList());
+            var xml = XmlStringSerializer<FiguresData>.ToXML(FigureFactory.FiguresToData(new IFigure[] { rectangle, quadrilateral }));
+
+            var read = FigureFactory.FiguresFromData(new XmlStringSerializer<FiguresData>(xml).Deserialize());
+            Assert.IsType<RectangleFigure>(read[0]);
+            Assert.Equal(new[] { "zone1", "ruler1" }, read.Select(f => f.Id));
+            Assert.Equal(rectangle.Guid, read[0].Guid);
+            Assert.Equal("Zone 1", read[0].Caption);
+            Assert.Equal(Text(rectangle), Text(read[0]));
+            Assert.Equal(Text(quadrilateral), Text(read[1]));
+        }
+    }
+}
