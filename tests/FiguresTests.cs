@@ -1,6 +1,10 @@
+using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using DRAREREX.Serialization;
 using Figures;
+using Figures.GUI;
 using Figures.Implementation;
 using Figures.Serialization;
 using Xunit;
@@ -93,6 +97,88 @@ namespace Tests
             Assert.Equal("Zone 1", read[0].Caption);
             Assert.Equal(Text(rectangle), Text(read[0]));
             Assert.Equal(Text(quadrilateral), Text(read[1]));
+        }
+
+        [Fact]
+        public void VideoShowsFramesLetterboxedUntilStopped()
+        {
+            using (var form = new Form { ClientSize = new Size(439, 405) })
+            {
+                var video = new VideoControl { Dock = DockStyle.Fill };
+                form.Controls.Add(video);
+                form.Show();
+                video.Setup("127.0.0.1", "1", "CAM", string.Empty, null);
+                video.Start();
+                var watch = Stopwatch.StartNew();
+                while (!video.HasFrame && watch.Elapsed.TotalSeconds < 10)
+                    Application.DoEvents();
+                video.Stop();
+                Assert.True(video.HasFrame);
+                Assert.Equal(new Size(320, 240), video.OriginalImageSize);
+                Assert.Equal(new Rectangle(0, 38, 439, 329), video.FrameRectangle);
+            }
+        }
+    
+        [Fact]
+        public void TrapeziumTurnsAboutItsCenterWhenGrabbedInside()
+        {
+            var trapezium = new TrapeziumFigure();
+            trapezium.Setup(new[] { new Vertex(0.4, 0.4), new Vertex(0.6, 0.4), new Vertex(0.6, 0.6), new Vertex(0.4, 0.6) }.ToList());
+            trapezium.BeginChange(new Vertex(0.55, 0.5), Threshold);
+            trapezium.Change(new Vertex(0.5, 0.55), true);
+            Assert.Equal(0.05, trapezium.RotationRadius, 6);
+            Assert.Equal(2, trapezium.SecondaryContour.Count);
+            trapezium.EndChange(true);
+            Assert.Equal("(0.6,0.4) (0.6,0.6) (0.4,0.6) (0.4,0.4)", Text(trapezium));
+            Assert.Equal(0, trapezium.RotationRadius);
+        }
+
+        private sealed class Area : AreaVideoControl
+        {
+            public void Drag(Point from, Point to)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+                OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            }
+        }
+
+        private enum Zone { NONE, FIRST, SECOND }
+
+        [Fact]
+        public void ZonesAreDrawnWithTheMouseForTheSelectedCellAndRemovedWithIt()
+        {
+            using (var area = new Area { Size = new Size(400, 300) })
+            {
+                var first = new FigureCell { Text = "Zone 1" };
+                var second = new FigureCell { Text = "Zone 2" };
+                var controller = new FigureController<Zone>(new System.Collections.Generic.Dictionary<Zone, ICell> { { Zone.FIRST, first }, { Zone.SECOND, second } }, area);
+                controller.OnNeedFigure += (s, e) => e.Figure = new QuadrilateralFigure();
+                var removed = Zone.NONE;
+                controller.OnRemoveFigure += (s, e) => removed = e.Data;
+                area.Figures.IgnoreUnselectedFigures = true;
+
+                first.IsSelected = true;
+                area.Drag(new Point(40, 30), new Point(200, 150));
+                var zone = controller[Zone.FIRST];
+                Assert.Equal("(0.2,0.1) (0.4,0.1) (0.5,0.5) (0.1,0.5)", Text(zone));
+                Assert.Equal("Zone 1", zone.Caption);
+                Assert.Equal(first.Guid, zone.Guid);
+                Assert.True(area.Figures.IsSelected(zone));
+
+                second.IsSelected = true;
+                Assert.False(first.IsSelected);
+                Assert.False(area.Figures.IsSelected(zone));
+                var drawn = new System.Collections.Generic.List<IFigure>();
+                area.OnDrawFigure += (s, e) => drawn.Add(e.Figure);
+                using (var bitmap = new Bitmap(400, 300))
+                    area.DrawToBitmap(bitmap, new Rectangle(0, 0, 400, 300));
+                Assert.Equal(new[] { zone }, drawn);
+
+                first.Controls.OfType<Button>().Single().PerformClick();
+                Assert.Equal(Zone.FIRST, removed);
+                Assert.Empty(area.Figures);
+            }
         }
     }
 }

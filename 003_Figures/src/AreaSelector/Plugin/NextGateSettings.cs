@@ -1,0 +1,12 @@
+namespace AreaSelector.Plugin
+{
+	/// <summary>
+	/// Учётная запись видеосервера NextGate
+	/// </summary>
+	public class NextGateSettings
+	{
+		public string Login { get; set; }
+
+		public string Pwd { get; set; }
+	}
+}
