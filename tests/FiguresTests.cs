@@ -2,6 +2,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using AreaSelector.Plugin;
+using DRAREREX.Misc;
 using DRAREREX.Serialization;
 using Figures;
 using Figures.GUI;
@@ -59,6 +61,25 @@ namespace Tests
             Assert.Equal("(0.1,0.1) (0.5,0.1)", Text(line));
             Drag(line, 0.5, 0.1, 0.13, 0.6);
             Assert.Equal("(0.1,0.1) (0.1,0.6)", Text(line));
+        }
+
+        [Fact]
+        public void SectoredBoxAndArrowAreDrawnAndEdited()
+        {
+            var box = new SectoredRectangleFigure();
+            Drag(box, 0.2, 0.2, 0.6, 0.6);
+            Assert.Equal("(0.2,0.2) (0.6,0.2) (0.6,0.6) (0.2,0.6)", Text(box));
+            Assert.Equal(SectoredRectangleFigure.RAY_COUNT, box.Rays.Count);
+            Assert.NotEmpty(box.GetSectorPoints(1));
+            Drag(box, 0.6, 0.3, 0.8, 0.35);
+            Assert.Equal("(0.2,0.2) (0.8,0.2) (0.8,0.6) (0.2,0.6)", Text(box));
+
+            var arrow = new DirectionFigure();
+            Drag(arrow, 0.1, 0.5, 0.6, 0.52);
+            var contour = arrow.Contour;
+            Assert.Equal(4, contour.Count);
+            Assert.Equal("(0.1,0.5) (0.6,0.5)", Text(arrow).Substring(0, 19));
+            Assert.True(contour[2].X < 0.6 && contour[3].X < 0.6);
         }
 
         [Fact]
@@ -179,6 +200,75 @@ namespace Tests
                 Assert.Equal(Zone.FIRST, removed);
                 Assert.Empty(area.Figures);
             }
+        }
+    
+        private static string Figures64(params IFigure[] figures)
+        {
+            return StringEncoder.EncodeBase64(XmlStringSerializer<FiguresData>.ToXML(FigureFactory.FiguresToData(figures)));
+        }
+
+        private static IFigure Quadrilateral(string id, double x)
+        {
+            var figure = new QuadrilateralFigure { Id = id };
+            figure.Setup(new[] { new Vertex(x, 0.1), new Vertex(x + 0.2, 0.1), new Vertex(x + 0.3, 0.4), new Vertex(x - 0.1, 0.4) }.ToList());
+            return figure;
+        }
+
+        [Fact]
+        public void ZoneDialogShowsTheZonesOverVideoAndWritesTheSettingsGrid()
+        {
+            var zones = new[] { Quadrilateral("FIRST", 0.2), Quadrilateral("THIRD", 0.5) };
+            var message = new Msg((string)null);
+            message.SetParam(ZonesPlugin.CAMERA_IP, "127.0.0.1");
+            message.SetParam(ZonesPlugin.CAMERA_ID, "1");
+            message.SetParam(ZonesPlugin.AREA, Figures64(zones));
+            message.SetParam(ZonesPlugin.AREA_RULER, Figures64(Quadrilateral("SECOND", 0.3)));
+            message.SetParam(ZonesPlugin.ZONE_PARAMS, "{\"FIRST\":{\"id\":\"FIRST\",\"direction\":\"to_camera\",\"ruler\":\"SECOND\",\"width\":\"3\",\"height\":\"2\"}}");
+            bool hadFrames = false;
+            string startText = null;
+            int cells = 0, ticks = 0;
+            System.Exception failure = null;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<AreaSelector.GUI.DT_ServerZonesForm>().FirstOrDefault();
+                var video = (VideoControl)form?.Controls.Find("areaVideoControl", true).Single();
+                if (video == null || !video.HasFrame && ++ticks < 50)
+                    return;
+                timer.Stop();
+                hadFrames = video.HasFrame;
+                try
+                {
+                    cells = form.Controls.Find("tableLayoutPanel9", true).Concat(form.Controls.Find("tableLayoutPanel5", true)).SelectMany(t => t.Controls.OfType<FigureCell>()).Count();
+                    var start = (Button)form.Controls.Find("btnStart", true).Single();
+                    start.PerformClick();
+                    startText = start.Text;
+                    var tabs = (TabControl)form.Controls.Find("tabControl1", true).Single();
+                    tabs.SelectedIndex = 2;
+                    var grid = (DataGridView)form.Controls.Find("dataGridView1", true).Single();
+                    grid.Rows[0].Cells[3].Value = "4";
+                    tabs.SelectedIndex = 0;
+                }
+                catch (System.Exception error)
+                {
+                    failure = error;
+                }
+                form.DialogResult = DialogResult.OK;
+            };
+            timer.Start();
+            var plugin = new ZonesPlugin();
+            plugin.OnPanelLoad(message.ToString());
+            timer.Dispose();
+            var saved = new Msg(plugin.OnPanelSave());
+
+            Assert.True(hadFrames);
+            Assert.Null(failure);
+            Assert.Equal(8, cells);
+            Assert.Equal("Start video", startText);
+            Assert.Contains("\"FIRST\":{\"id\":\"FIRST\",\"direction\":\"to_camera\",\"ruler\":\"SECOND\",\"width\":\"4\",\"height\":\"2\"}", saved.GetParam(ZonesPlugin.ZONE_PARAMS));
+            var read = FigureFactory.FiguresFromData(new XmlStringSerializer<FiguresData>(saved.GetParamFromBase64(ZonesPlugin.AREA)).Deserialize());
+            Assert.Equal(zones.Select(Text).OrderBy(t => t), read.Select(Text).OrderBy(t => t));
+            Assert.Equal(new[] { "Zone 1", "Zone 3" }, read.Select(f => f.Caption).OrderBy(c => c));
         }
     }
 }
