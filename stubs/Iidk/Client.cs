@@ -21,7 +21,6 @@ namespace Iidk
         }
 
         private static readonly Size FrameSize = new Size(320, 240);
-        private Thread _frames;
         private volatile bool _playing;
 
         public Client(string id, string ip, int port, ResponceType responceType, bool reserved, bool nextGate,
@@ -58,7 +57,7 @@ namespace Iidk
             if (_playing)
                 return;
             _playing = true;
-            _frames = new Thread(() =>
+            new Thread(() =>
             {
                 while (_playing)
                 {
@@ -68,8 +67,7 @@ namespace Iidk
                     OnBitmap?.Invoke(this, new BitmapEventArgs { Image = frame });
                     Thread.Sleep(100);
                 }
-            }) { IsBackground = true };
-            _frames.Start();
+            }) { IsBackground = true }.Start();
         }
 
         private void stop()

@@ -12,16 +12,10 @@ namespace DRAREREX.CommonDataPackLibrary
     public class ContactReport
     {
         [XmlElement("header")]
-        public ReportHeader Header = new ReportHeader();
+        public PrintReport.ReportHeader Header = new PrintReport.ReportHeader();
 
         [XmlElement("body")]
         public ReportBody Body = new ReportBody();
-
-        public class ReportHeader
-        {
-            [XmlElement("title")]
-            public string Title = string.Empty;
-        }
 
         public class ReportBody
         {
