@@ -336,7 +336,7 @@ namespace VehiclePlateSearch.AdditionallyUI
             // The map is keyed by field name. Fields not listed here get a column chosen by type
             // in onCreateColumn. These instances are created once per Run or UpdateFields, then
             // added back to the grid on every page after Columns.Clear.
-            foreach (var f in SelectFieldManager.Instance.SelectedFields)
+            foreach (Fld f in SelectFieldManager.Instance.SelectedFields)
             {
                 if (f != null)
                 {

@@ -22,8 +22,8 @@ namespace VehiclePlateSearch.Details
   internal class FotoVideoMessage : DBMessage
   {
     public const string LEFT_FIELD = "plate_numbers.plate_left";
-    public const string TOP_FIELD = "plate_numbers.plate_right";
-    public const string RIGHT_FIELD = "plate_numbers.plate_top";
+    public const string TOP_FIELD = "plate_numbers.plate_top";
+    public const string RIGHT_FIELD = "plate_numbers.plate_right";
     public const string BOTTOM_FIELD = "plate_numbers.plate_bottom";
     public const string SETTINGS_FIELD = "detector_settings.settings";
     public const string FILE_NAME_FORMAT = "{0}_{1}_{2}_{3}_{4}_{5}";

@@ -8,6 +8,7 @@ using VehicleTracerCommon.GUI;
 using DRAREREX.Misc;
 using DRAREREX.LocalizationForm;
 using UrmSettings;
+using ArenaStruct = UrmSettings.ArenaStruct;
 
 namespace VehiclePlateSearch.Details
 {

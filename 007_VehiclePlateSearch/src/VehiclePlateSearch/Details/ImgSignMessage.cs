@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using UrmSettings;
+using ArenaStruct = UrmSettings.ArenaStruct;
 
 namespace VehiclePlateSearch.Details
 {

@@ -68,17 +68,7 @@ namespace VehiclePlateSearch.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to  &lt;?xml version="1.0" encoding="utf-16"?&gt;
-        ///   &lt;xs:schema xmlns="urn:cterm_out_message-schema" targetNamespace="urn:cterm_out_message-schema" version="1.0" id="XMLSchema2" xmlns:xs="http://www.w3.org/2001/XMLSchema"&gt;    
-        ///&lt;xs:simpleType name="Byte_t"&gt;
-        ///        &lt;xs:annotation&gt;
-        ///            &lt;xs:documentation&gt;Масштабируемое целое без знака&lt;/xs:documentation&gt;
-        ///        &lt;/xs:annotation&gt;
-        ///        &lt;xs:restriction base="xs:unsignedShort"&gt;
-        ///            &lt;xs:maxInclusive value="255"/&gt;
-        ///        &lt;/xs:restriction&gt;
-        ///    &lt;/xs:simpleType&gt;
-        ///&lt;/xs:schema&gt;.
+        ///   Looks up the C# property of a Byte field of the frame signature view ({0} = field name).
         /// </summary>
         internal static string ByteTemplate {
             get {
@@ -97,7 +87,7 @@ namespace VehiclePlateSearch.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0}&lt;br /&gt;{1} {2}, {3} {4}.
+        ///   Looks up the C# source that opens the frame signature view class (ArenaFrameSignView).
         /// </summary>
         internal static string SignViewHeader {
             get {
@@ -106,18 +96,7 @@ namespace VehiclePlateSearch.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to  &lt;?xml version="1.0" encoding="utf-16"?&gt;
-        ///   &lt;xs:schema xmlns="urn:cterm_out_message-schema" targetNamespace="urn:cterm_out_message-schema" version="1.0" id="XMLSchema3" xmlns:xs="http://www.w3.org/2001/XMLSchema"&gt;
-        ///   &lt;xs:simpleType name="String_t"&gt;
-        ///      &lt;xs:annotation&gt;
-        ///        &lt;xs:documentation&gt;Текстовая строка&lt;/xs:documentation&gt;
-        ///      &lt;/xs:annotation&gt;
-        ///      &lt;xs:restriction base="xs:string"&gt;
-        ///        &lt;xs:minLength value="1"/&gt;
-        ///        &lt;xs:maxLength value="255"/&gt;
-        ///      &lt;/xs:restriction&gt;
-        ///   &lt;/xs:simpleType&gt;
-        ///&lt;/xs:schema&gt;.
+        ///   Looks up the C# property of a Char[] field of the frame signature view ({0} = field name).
         /// </summary>
         internal static string StringTemplate {
             get {
@@ -126,18 +105,7 @@ namespace VehiclePlateSearch.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to  &lt;?xml version="1.0" encoding="utf-16"?&gt;
-        ///   &lt;xs:schema xmlns="urn:cterm_out_message-schema" targetNamespace="urn:cterm_out_message-schema" version="1.0" id="XMLSchema1" xmlns:xs="http://www.w3.org/2001/XMLSchema"&gt;  
-        ///   &lt;xs:simpleType name="UInt16_t"&gt;
-        ///      &lt;xs:annotation&gt;
-        ///        &lt;xs:documentation&gt;Целое без знака размером 16 бит&lt;/xs:documentation&gt;
-        ///      &lt;/xs:annotation&gt;
-        ///      &lt;xs:restriction base="xs:unsignedShort"&gt;
-        ///         &lt;xs:maxInclusive value="65535"/&gt;
-        ///        &lt;xs:minInclusive value="0"/&gt;
-        ///      &lt;/xs:restriction&gt;
-        ///    &lt;/xs:simpleType&gt;
-        ///&lt;/xs:schema&gt;.
+        ///   Looks up the C# property of a UInt16 field of the frame signature view ({0} = field name).
         /// </summary>
         internal static string UInt16Template {
             get {

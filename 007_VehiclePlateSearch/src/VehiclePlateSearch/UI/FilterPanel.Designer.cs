@@ -46,7 +46,7 @@ namespace VehiclePlateSearch.UI
             this.platePanelFilter = new VehiclePlateSearch.AdditionallyUI.PlatePanelFilter();
             this.checkListCameras = new VehiclePlateSearch.AdditionallyUI.CheckListFilter();
             this.checkListDetector = new VehiclePlateSearch.AdditionallyUI.CheckListFilter();
-            this.datePanelFilter = new VehiclePlateSearch.UI.DatePanelFilter();
+            this.datePanelFilter = new VehiclePlateSearch.DatePanelFilter();
             this.speedPanelFilter = new VehiclePlateSearch.UI.SpeedPanelFilter();
             this.label1 = new System.Windows.Forms.Label();
             this.cmbBoxDirection = new System.Windows.Forms.ComboBox();
@@ -288,7 +288,7 @@ namespace VehiclePlateSearch.UI
         private AdditionallyUI.PlatePanelFilter commentPanelFilter;
         private AdditionallyUI.CheckListFilter checkListNumberRegion;
         public AdditionallyUI.PlatePanelFilter platePanelFilter;
-        public VehiclePlateSearch.UI.DatePanelFilter datePanelFilter;
+        public VehiclePlateSearch.DatePanelFilter datePanelFilter;
         private AdditionallyUI.CheckListFilter checkListNumberRegionText;
         private VehiclePlateSearch.AdditionallyUI.PlateColorPanelFilter plateColorPanelFilter;
         private AdditionallyUI.CheckListFilter checkListCameras;

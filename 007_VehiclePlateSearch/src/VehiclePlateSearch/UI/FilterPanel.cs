@@ -25,7 +25,7 @@ namespace VehiclePlateSearch.UI
             get
             {
                 FilterCreator creator = new FilterCreator();
-                IList<IUserFilterInterface> list = ReflectionHelper.FindFieldValues<IUserFilterInterface>(this);
+                IEnumerable<IUserFilterInterface> list = ReflectionHelper.FindFieldValues<IUserFilterInterface>(this);
                 foreach (IUserFilterInterface item in list)
                 {
                     // Fields found by reflection may be null and are skipped.
@@ -144,7 +144,7 @@ namespace VehiclePlateSearch.UI
         /// </summary>
         public void Reset()
         {
-            IList<VehicleTracerCommon.Interfaces.IResetable> resetableFields = ReflectionHelper.FindFieldValues<VehicleTracerCommon.Interfaces.IResetable>(this);
+            IEnumerable<VehicleTracerCommon.Interfaces.IResetable> resetableFields = ReflectionHelper.FindFieldValues<VehicleTracerCommon.Interfaces.IResetable>(this);
             
             foreach (VehicleTracerCommon.Interfaces.IResetable item in resetableFields)
             {

@@ -1,0 +1,148 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DRAREREX.Misc.Database.Implementation;
+using VehiclePlateSearch.AdditionallyUI;
+using VehiclePlateSearch.DBEngine;
+using VehiclePlateSearch.Interface;
+using VehiclePlateSearch.Misc;
+using VehiclePlateSearch.Properties;
+using VehiclePlateSearch.UI;
+using VehicleTracerCommon;
+
+namespace VehiclePlateSearch
+{
+    /// <summary>
+    /// The main window: the plate filter and the event filter on two tabs, with Search, Print and
+    /// Reset, beside the results. Every server of the settings (Servers, RestIps, RestPorts) is
+    /// registered with the pick lists and the results and checked.
+    /// </summary>
+    public class Form1 : Form, IExternalFind
+    {
+        /// <summary>
+        /// The settings that VehicleTracer hands over: user, detectors and plate lists to search.
+        /// </summary>
+        internal static PlateSearchSettings _settings = new PlateSearchSettings();
+
+        internal readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
+        internal readonly TabPage platesPage = new TabPage { AutoScroll = true };
+        internal readonly TabPage eventsPage = new TabPage { AutoScroll = true };
+        internal readonly FilterPanel filterPanel = new FilterPanel { Dock = DockStyle.Top };
+        internal readonly EventFilterPanel eventFilterPanel = new EventFilterPanel { Dock = DockStyle.Top };
+        internal readonly SearchPanelControl searchPanel = new SearchPanelControl { Dock = DockStyle.Fill };
+        private readonly Button searchButton = new Button { Dock = DockStyle.Right, AutoSize = true };
+        private readonly Button printButton = new Button { Dock = DockStyle.Right, AutoSize = true };
+        private readonly Button resetButton = new Button { Dock = DockStyle.Right, AutoSize = true };
+
+        public Form1()
+        {
+            Text = Resource1.FormHeaderResource;
+            platesPage.Text = Resource1.ServerSearchRunTransfer;
+            eventsPage.Text = Resource1.ServerSearchRunEvent;
+            searchButton.Text = Resource1.FormHeaderResource;
+            printButton.Text = Resource1.TooMuchToPrintCaption;
+            resetButton.Text = "Reset";
+            platesPage.Controls.Add(filterPanel);
+            eventsPage.Controls.Add(eventFilterPanel);
+            tabs.TabPages.Add(platesPage);
+            tabs.TabPages.Add(eventsPage);
+            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 30 };
+            buttons.Controls.AddRange(new Control[] { resetButton, printButton, searchButton });
+            var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 320 };
+            split.Panel1.Controls.Add(tabs);
+            split.Panel1.Controls.Add(buttons);
+            split.Panel2.Controls.Add(searchPanel);
+            Controls.Add(split);
+
+            searchButton.Click += (s, e) => Search();
+            printButton.Click += async (s, e) => await searchPanel.PrintPage(PlateText);
+            resetButton.Click += (s, e) => { filterPanel.Reset(); eventFilterPanel.Reset(); };
+            searchPanel.ExternalFind = this;
+            searchPanel.ControlMonitor = _settings.ControlMonitor;
+            eventFilterPanel.AllowContactingReport = false;
+            filterPanel.datePanelFilter.LoadDateTime();
+
+            StartPosition = FormStartPosition.Manual;
+            Size = Settings.Default.FormSize;
+            Location = Settings.Default.FormLocation;
+            WindowState = Settings.Default.FormWindowState;
+
+            if (!string.IsNullOrEmpty(Settings.Default.SelectedFields))
+                SelectFieldManager.Instance.SelectedFields = SelectFieldManager.Deserialize(Settings.Default.SelectedFields);
+            else
+                SelectFieldManager.Instance.SelectedFields = null;
+
+            addServers();
+        }
+
+        private void addServers()
+        {
+            MySettings.Clear();
+            MySettings.Deserialize(Settings.Default.Servers, ref MySettings.Values);
+            MySettings.Deserialize(Settings.Default.RestIps, ref MySettings.RestIps);
+            MySettings.Deserialize(Settings.Default.RestPorts, ref MySettings.RestPorts);
+            foreach (string key in MySettings.Values.Keys)
+            {
+                int restPort;
+                int.TryParse(MySettings.RestPorts[key], out restPort);
+                var holder = new ConnectionHolder(key, MySettings.Values[key], MySettings.RestIps[key], restPort);
+                searchPanel.Attach(holder);
+                FilterDetailQuery.Handle[key] = holder;
+                holder.Checked = true;
+            }
+        }
+
+        private bool isEvents { get { return tabs.SelectedTab == eventsPage; } }
+
+        private string PlateText
+        {
+            get { return isEvents ? eventFilterPanel.PlateText : filterPanel.platePanelFilter.Plate; }
+            set
+            {
+                if (isEvents)
+                    eventFilterPanel.PlateText = value;
+                else
+                    filterPanel.platePanelFilter.Plate = value;
+            }
+        }
+
+        /// <summary>
+        /// Searches with the filter of the open tab: events there, plates or contacts on the plate
+        /// tab as its report type says.
+        /// </summary>
+        public void Search()
+        {
+            QueryType queryType = isEvents ? QueryType.EVENTS : filterPanel.platePanelFilter.QueryType;
+            Select fields = queryType == QueryType.CONTACTS ? SelectFieldManager.Instance.FieldsContacts : SelectFieldManager.Instance.SelectedFields;
+            var root = new ROOT();
+            root.SelectCollection.Add(queryType == QueryType.CONTACTS ? fields : QuerySchema.GetSelectedFields());
+            root.FilterCollection = isEvents ? eventFilterPanel.Filter : filterPanel.Filter;
+            var contactFilter = new ContactFilter { Delta = filterPanel.Delta, MinCount = filterPanel.MinCount };
+            searchPanel.Run(queryType, fields.FldCollection, root, contactFilter, _settings.UserName, !isEvents && filterPanel.platePanelFilter.IsNotAlarm);
+        }
+
+        public void FindNow(string plateText)
+        {
+            PlateText = plateText;
+            Search();
+        }
+
+        public void FindNow(string plateText, DateTime beginFrom)
+        {
+            DatePanelFilter dates = filterPanel.datePanelFilter;
+            dates.DateTimeMin = beginFrom;
+            dates.useMinimum = true;
+            FindNow(plateText);
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            searchPanel.Release();
+            Settings.Default.FormWindowState = WindowState == FormWindowState.Minimized ? FormWindowState.Normal : WindowState;
+            Settings.Default.FormSize = WindowState == FormWindowState.Normal ? Size : RestoreBounds.Size;
+            Settings.Default.FormLocation = WindowState == FormWindowState.Normal ? Location : RestoreBounds.Location;
+            Settings.Default.Save();
+            base.OnFormClosed(e);
+        }
+    }
+}
