@@ -53,6 +53,10 @@ namespace DBConnectionMngr
     private ConnectionSQL(string connStr)
     {
       connection = new SqlConnection();
+      // Mono's SqlClient refuses "Asynchronous Processing", which .NET 4.5 and later ignore:
+      // asynchronous commands work without it.
+      if (Type.GetType("Mono.Runtime") != null)
+        connStr = DRAREREX.Misc.DRAREREXConnectionStringUtils.RemoveValue(connStr, "Asynchronous Processing");
       connection.ConnectionString = connStr;
     }
 

@@ -1,5 +1,5 @@
 using System;
-using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Misc.Database.Implementation;
 using VehiclePlateSearch.AdditionallyUI;
@@ -14,8 +14,8 @@ namespace VehiclePlateSearch
 {
     /// <summary>
     /// The main window: the plate filter and the event filter on two tabs, with Search, Print and
-    /// Reset, beside the results. Every server of the settings (Servers, RestIps, RestPorts) is
-    /// registered with the pick lists and the results and checked.
+    /// Reset, beside the results. The database of each detector of the settings (one a computer and
+    /// connection string) is registered with the pick lists and the results, and checked.
     /// </summary>
     public class Form1 : Form, IExternalFind
     {
@@ -62,10 +62,7 @@ namespace VehiclePlateSearch
             eventFilterPanel.AllowContactingReport = false;
             filterPanel.datePanelFilter.LoadDateTime();
 
-            StartPosition = FormStartPosition.Manual;
             Size = Settings.Default.FormSize;
-            Location = Settings.Default.FormLocation;
-            WindowState = Settings.Default.FormWindowState;
 
             if (!string.IsNullOrEmpty(Settings.Default.SelectedFields))
                 SelectFieldManager.Instance.SelectedFields = SelectFieldManager.Deserialize(Settings.Default.SelectedFields);
@@ -77,17 +74,11 @@ namespace VehiclePlateSearch
 
         private void addServers()
         {
-            MySettings.Clear();
-            MySettings.Deserialize(Settings.Default.Servers, ref MySettings.Values);
-            MySettings.Deserialize(Settings.Default.RestIps, ref MySettings.RestIps);
-            MySettings.Deserialize(Settings.Default.RestPorts, ref MySettings.RestPorts);
-            foreach (string key in MySettings.Values.Keys)
+            foreach (DetectorData server in _settings.Detectors.Distinct(new DetectorDataComparer()))
             {
-                int restPort;
-                int.TryParse(MySettings.RestPorts[key], out restPort);
-                var holder = new ConnectionHolder(key, MySettings.Values[key], MySettings.RestIps[key], restPort);
+                var holder = new ConnectionHolder(server.ComputerName, server.ConnectionString, server.RestIp, server.RestPort);
                 searchPanel.Attach(holder);
-                FilterDetailQuery.Handle[key] = holder;
+                FilterDetailQuery.Handle[holder.Key] = holder;
                 holder.Checked = true;
             }
         }
@@ -138,10 +129,6 @@ namespace VehiclePlateSearch
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             searchPanel.Release();
-            Settings.Default.FormWindowState = WindowState == FormWindowState.Minimized ? FormWindowState.Normal : WindowState;
-            Settings.Default.FormSize = WindowState == FormWindowState.Normal ? Size : RestoreBounds.Size;
-            Settings.Default.FormLocation = WindowState == FormWindowState.Normal ? Location : RestoreBounds.Location;
-            Settings.Default.Save();
             base.OnFormClosed(e);
         }
     }

@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Windows.Forms;
 using CamMonitorNativeLibrary;
 using VehiclePlateSearch.Properties;
@@ -7,8 +6,8 @@ namespace VehiclePlateSearch.AdditionallyUI
 {
     /// <summary>
     /// The live video of a row's camera in the host's CamMonitor control. One form serves every
-    /// request: closing it only hides it, DoClose closes it for good. Its bounds are kept in the
-    /// settings.
+    /// request: closing it only hides it, DoClose closes it for good. It opens where the settings
+    /// say.
     /// </summary>
     internal class CamMonitorForm : Form
     {
@@ -40,7 +39,6 @@ namespace VehiclePlateSearch.AdditionallyUI
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            Settings.Default.CamMonitorBounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
             if (!_closing && e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;

@@ -52,8 +52,8 @@ namespace VehiclePlateSearch.AdditionallyUI
         DataGridView dgv = sender as DataGridView;
         // Only text box columns are custom drawn. For other columns, and for cells with a null
         // formatted value, default painting runs (after the background has already been painted
-        // here).
-        if (dgv != null && dgv.Columns[e.ColumnIndex] is DataGridViewTextBoxColumn)
+        // here). Mono also paints header cells (column -1) and cells of columns being removed.
+        if (dgv != null && e.ColumnIndex >= 0 && e.ColumnIndex < dgv.Columns.Count && dgv.Columns[e.ColumnIndex] is DataGridViewTextBoxColumn)
         {
           e.PaintBackground(e.CellBounds, true);
           if (e.FormattedValue != null)

@@ -15,6 +15,7 @@ namespace VehiclePlateSearch.DBEngine
     internal class QueryWork
     {
         private const string SEARCH_SP = "spSearchByFilter";
+        private const string CONTACTS_SP = "spSearchContactsByFilter";
         private const string INSERT_LOG_SP = "spInsertUserAction";
 
         private readonly IConnection _connection;
@@ -43,12 +44,12 @@ namespace VehiclePlateSearch.DBEngine
         public int RestPort { get; private set; }
 
         /// <summary>
-        /// The search: query_type, the query XML, the contact window in seconds and whether only
-        /// detections without an alarm are wanted.
+        /// The search (of contacts, for CONTACTS): query_type, the query XML, the contact window in
+        /// seconds and whether only detections without an alarm are wanted.
         /// </summary>
         public ICommand CreateStoredProcedure()
         {
-            ICommand sp = getSP(SEARCH_SP);
+            ICommand sp = getSP(QueryType == QueryType.CONTACTS ? CONTACTS_SP : SEARCH_SP);
             string query = queryXml;
             sp.SetParam("query_type", (int)QueryType, true);
             sp.SetParam("query", query, query.Length, true);
