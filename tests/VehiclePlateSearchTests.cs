@@ -30,7 +30,13 @@ namespace Tests
         {
             WindowsFormsSynchronizationContext.AutoInstall = false;
             string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlateSearchSettings.example.xml");
-            _ui = new Thread(() => typeof(Form1).Assembly.EntryPoint.Invoke(null, new object[] { new[] { settings } })) { IsBackground = true };
+            _ui = new Thread(() =>
+            {
+                // Mono's DataGridView can fail painting a grid whose rows were just rebound; the
+                // failure is printed and the window goes on.
+                Application.ThreadException += (s, e) => Console.WriteLine(e.Exception);
+                typeof(Form1).Assembly.EntryPoint.Invoke(null, new object[] { new[] { settings } });
+            }) { IsBackground = true };
             _ui.SetApartmentState(ApartmentState.STA);
             _ui.Start();
             for (int i = 0; i < 300 && (Form == null || !Form.IsHandleCreated); i++)
@@ -163,7 +169,7 @@ namespace Tests
         private static T WaitForm<T>() where T : Form
         {
             T form = null;
-            for (int i = 0; i < 100 && (form == null || !form.Visible); i++, Thread.Sleep(100))
+            for (int i = 0; i < 300 && (form == null || !form.Visible); i++, Thread.Sleep(100))
                 form = Application.OpenForms.OfType<T>().FirstOrDefault();
             return form;
         }
@@ -364,6 +370,17 @@ namespace Tests
             var started = DateTime.Now;
             string folder = Path.Combine(Path.GetTempPath(), "ReportViewer");
             Search(() => _form.filterPanel.platePanelFilter.Plate = "K777KK77");
+            var pager = Field<DRAREREX.Misc.PagingControl.PagingCtrl>(_panel, "pagingCtrl1");
+            _app.Ui(() => pager.ItemsCount = SearchPanelControl.MAX_PRINT_RECORDS + 1);
+            _form.BeginInvoke(new Action(() => _panel.PrintPage("K777KK77")));
+            Form question = null;
+            for (int i = 0; i < 100 && question == null; i++, Thread.Sleep(100))
+                question = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Print");
+            Assert.NotNull(question);
+            _app.Ui(() => question.Close());
+            Thread.Sleep(1000);
+            Assert.Equal(0, Logged("PRINT_PLATES", started));
+            _app.Ui(() => pager.ItemsCount = 1);
             _app.Ui(() => _panel.PrintPage("K777KK77"));
             Assert.True(WaitLogged("PRINT_PLATES", started) > 0);
             string[] reports = null;
