@@ -28,13 +28,18 @@ namespace Tests
 
         public PlateSearchFixture()
         {
-            WindowsFormsSynchronizationContext.AutoInstall = false;
             string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlateSearchSettings.example.xml");
             _ui = new Thread(() =>
             {
                 // Mono's DataGridView can fail painting a grid whose rows were just rebound; the
                 // failure is printed and the window goes on.
                 Application.ThreadException += (s, e) => Console.WriteLine(e.Exception);
+                // Mono's WindowsFormsSynchronizationContext posts every await's continuation to one
+                // control, made on the thread that first used it (an earlier test's); here it is
+                // made on this UI thread, as in the program.
+                var invoke = new Control();
+                invoke.CreateControl();
+                _invokeControl.SetValue(null, invoke);
                 typeof(Form1).Assembly.EntryPoint.Invoke(null, new object[] { new[] { settings } });
             }) { IsBackground = true };
             _ui.SetApartmentState(ApartmentState.STA);
@@ -44,24 +49,10 @@ namespace Tests
                 Thread.Sleep(100);
                 Form = Application.OpenForms.OfType<Form1>().FirstOrDefault();
             }
-            // Mono's WindowsFormsSynchronizationContext posts to the thread that first used it, here
-            // an earlier test's: awaits on this UI thread continue through the form instead, and no
-            // control puts Mono's back.
-            Ui(() => SynchronizationContext.SetSynchronizationContext(new FormContext(Form)));
         }
 
-        private class FormContext : SynchronizationContext
-        {
-            private readonly Control _control;
-
-            public FormContext(Control control) { _control = control; }
-
-            public override void Post(SendOrPostCallback d, object state) { _control.BeginInvoke(d, state); }
-
-            public override void Send(SendOrPostCallback d, object state) { _control.Invoke(d, state); }
-
-            public override SynchronizationContext CreateCopy() { return this; }
-        }
+        private static readonly FieldInfo _invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
+        private readonly object _previousInvokeControl = _invokeControl.GetValue(null);
 
         public T Ui<T>(Func<T> f) { return (T)Form.Invoke(f); }
 
@@ -71,7 +62,7 @@ namespace Tests
         {
             Form.Invoke(new Action(Form.Close));
             _ui.Join(10000);
-            WindowsFormsSynchronizationContext.AutoInstall = true;
+            _invokeControl.SetValue(null, _previousInvokeControl);
         }
     }
 

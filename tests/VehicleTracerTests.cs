@@ -121,6 +121,33 @@ namespace Tests
             return msg;
         }
 
+        [Fact]
+        public void PlateSearchModuleStartsWithTheSettingsFileAndIsShutDown()
+        {
+            // Search itself is a handler of the WPF window (MainFormHolder does not load under
+            // Mono); this is what it does: write the settings, start the module, bring it to the
+            // front when pressed again, shut it down when the settings change.
+            var settings = new PlateSearchSettings { UserName = "searcher", DatabaseTimeout = 20 };
+            string file = Path.Combine(Path.GetTempPath(), "PlateSearchSettings_test.xml");
+            Assert.True(new DRAREREX.Serialization.XmlFileSerializer<PlateSearchSettings>(file).Serialize(settings));
+            string module = Path.Combine(DRAREREX.AppSetting.IntellectSetting.Get().ModulesPath, "VehiclePlateSearch.run");
+            var plateSearch = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(module, string.Format("\"{0}\"", file)) { UseShellExecute = false });
+            try
+            {
+                Thread.Sleep(3000);
+                Assert.False(plateSearch.HasExited);
+                plateSearch.ActivateApplicaton();
+                Assert.False(plateSearch.HasExited);
+                plateSearch.ShutdownApplication();
+                Assert.True(plateSearch.WaitForExit(5000));
+            }
+            finally
+            {
+                if (!plateSearch.HasExited)
+                    plateSearch.Kill();
+            }
+        }
+
         private static TracerClient Client(TracerClientSettings settings = null)
         {
             var client = new TracerClient("VEHICLE_TRACER", "1", "Tracer", new Synchronous(), null);
