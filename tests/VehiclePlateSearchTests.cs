@@ -309,15 +309,23 @@ namespace Tests
             var started = DateTime.Now;
             Search(() => _form.filterPanel.platePanelFilter.Plate = "A123BC77");
             SelectRow("A123BC77", "Gate 1");
-            Key(Keys.D);
+            // The details request with a handler that keeps its answer; then the dialog it opens.
+            VehiclePlateSearch.DBEngine.ResultQueryData detail = null;
+            var answered = new ManualResetEventSlim();
+            var keep = new DRAREREX.Misc.ContainingEventHandler<VehiclePlateSearch.DBEngine.ResultQueryData>((s, e) => { detail = e.Data; answered.Set(); });
+            _app.Ui(() => typeof(SearchPanelControl).GetMethod("executeDetail", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_panel, new object[] { keep }));
+            Assert.True(answered.Wait(30000));
+            var row = detail.Result.Rows.Cast<DataRow>().Single();
+            Assert.Equal("stopped", row["catch_db.comment"]);
+            Assert.True(WaitLogged("REQUEST_DETAIL", started) > 0);
+            _form.BeginInvoke(new Action(() => typeof(SearchPanelControl).GetMethod("detailAction", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_panel, new object[] { row })));
             var details = WaitForm<EventViewForm>();
             Assert.NotNull(details);
             _app.Ui(() => { Find<Button>(details, "button1").PerformClick(); details.Close(); });
-            Assert.True(WaitLogged("REQUEST_DETAIL", started) > 0);
 
             // The viewer compiles its view of the signature against the running program, which
             // here is the test runner: the same sources are compiled against VehiclePlateSearch.
-            var sign = new ImgSignMessage(_app.Ui(() => ((DataRowView)Grid.CurrentRow.DataBoundItem).Row)).ImgSign;
+            var sign = new ImgSignMessage(row).ImgSign;
             Assert.Equal(38565, sign.fcode);
             Assert.Equal(new[] { 10, 20, 110, 50 }, new[] { sign.left, sign.top, sign.right, sign.bottom }.Select(v => (int)v));
             var sources = (string[])typeof(ArenaStructWrapperCreator).GetMethod("genSources", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
