@@ -304,12 +304,12 @@ namespace Tests
         }
 
         [Fact]
-        public void RowDetailsPrintAndTheFrameSignatureIsRead()
+        public void RowDetailsAreAskedAndTheFrameSignatureIsReadAndSaved()
         {
             var started = DateTime.Now;
             Search(() => _form.filterPanel.platePanelFilter.Plate = "A123BC77");
             SelectRow("A123BC77", "Gate 1");
-            // The details request with a handler that keeps its answer; then the dialog it opens.
+            // The details request, with a handler that keeps the row it answers.
             VehiclePlateSearch.DBEngine.ResultQueryData detail = null;
             var answered = new ManualResetEventSlim();
             var keep = new DRAREREX.Misc.ContainingEventHandler<VehiclePlateSearch.DBEngine.ResultQueryData>((s, e) => { detail = e.Data; answered.Set(); });
@@ -318,10 +318,6 @@ namespace Tests
             var row = detail.Result.Rows.Cast<DataRow>().Single();
             Assert.Equal("stopped", row["catch_db.comment"]);
             Assert.True(WaitLogged("REQUEST_DETAIL", started) > 0);
-            _form.BeginInvoke(new Action(() => typeof(SearchPanelControl).GetMethod("detailAction", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_panel, new object[] { row })));
-            var details = WaitForm<EventViewForm>();
-            Assert.NotNull(details);
-            _app.Ui(() => { Find<Button>(details, "button1").PerformClick(); details.Close(); });
 
             // The viewer compiles its view of the signature against the running program, which
             // here is the test runner: the same sources are compiled against VehiclePlateSearch.
@@ -336,6 +332,38 @@ namespace Tests
             dynamic view = Activator.CreateInstance(compiled.CompiledAssembly.GetType("UrmSettings.ArenaStruct.ArenaFrameSignView"), sign);
             Assert.Equal("A123BC77", (string)view.plate);
             Assert.Equal(95, (int)view.validity);
+
+            // Save in the viewer writes the frame's bytes where its dialog says.
+            string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+            var viewer = _app.Ui(() => new ImageViewForm());
+            _app.Ui(() =>
+            {
+                typeof(ImageViewForm).GetField("_signMessage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewer, new ImgSignMessage(row));
+                Field<SaveFileDialog>(viewer, "saveFileDialog").FileName = saved;
+            });
+            // The dialog's own loop runs a timer made on the UI thread, which presses its Save.
+            bool pressed = false;
+            _form.BeginInvoke(new Action(() =>
+            {
+                var press = new System.Windows.Forms.Timer { Interval = 500 };
+                press.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Text == "Save As");
+                    if (dialog == null)
+                        return;
+                    press.Stop();
+                    pressed = true;
+                    dialog.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                };
+                press.Start();
+                typeof(ImageViewForm).GetMethod("btnSave_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewer, new object[] { null, EventArgs.Empty });
+                press.Dispose();
+            }));
+            for (int i = 0; i < 300 && !File.Exists(saved); i++, Thread.Sleep(100)) { }
+            Thread.Sleep(200);
+            Assert.True(pressed);
+            Assert.Equal((byte[])row["frames.frame"], File.ReadAllBytes(saved));
+            _app.Ui(() => viewer.Dispose());
         }
 
         [Fact]
