@@ -28,6 +28,9 @@ namespace Tests
 
         public PlateSearchFixture()
         {
+            // The plate search is a process of its own: no detector, camera or radar settings of
+            // the other tests' VehicleTracer clients.
+            ((System.Collections.IDictionary)typeof(VehicleTracerCommon.GlobalSetting).GetField("_settings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(VehicleTracerCommon.GlobalSetting.Handle)).Clear();
             string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlateSearchSettings.example.xml");
             _ui = new Thread(() =>
             {
@@ -304,12 +307,13 @@ namespace Tests
         }
 
         [Fact]
-        public void RowDetailsAreAskedAndTheFrameSignatureIsReadAndSaved()
+        public void RowDetailsPrintAndTheFrameSignatureIsReadAndSaved()
         {
             var started = DateTime.Now;
             Search(() => _form.filterPanel.platePanelFilter.Plate = "A123BC77");
             SelectRow("A123BC77", "Gate 1");
-            // The details request, with a handler that keeps the row it answers.
+            // The details request, with a handler that keeps the row it answers; then the dialog
+            // that shows it, with Print.
             VehiclePlateSearch.DBEngine.ResultQueryData detail = null;
             var answered = new ManualResetEventSlim();
             var keep = new DRAREREX.Misc.ContainingEventHandler<VehiclePlateSearch.DBEngine.ResultQueryData>((s, e) => { detail = e.Data; answered.Set(); });
@@ -318,6 +322,12 @@ namespace Tests
             var row = detail.Result.Rows.Cast<DataRow>().Single();
             Assert.Equal("stopped", row["catch_db.comment"]);
             Assert.True(WaitLogged("REQUEST_DETAIL", started) > 0);
+            var shown = _form.BeginInvoke(new Action(() => typeof(SearchPanelControl).GetMethod("detailAction", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_panel, new object[] { row })));
+            var details = WaitForm<EventViewForm>();
+            if (details == null)
+                _form.EndInvoke(shown);
+            Assert.NotNull(details);
+            _app.Ui(() => { Find<Button>(details, "button1").PerformClick(); details.Close(); });
 
             // The viewer compiles its view of the signature against the running program, which
             // here is the test runner: the same sources are compiled against VehiclePlateSearch.
