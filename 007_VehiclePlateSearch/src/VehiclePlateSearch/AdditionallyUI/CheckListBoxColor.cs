@@ -11,7 +11,6 @@ namespace VehiclePlateSearch.AdditionallyUI
     /// </summary>
     public class CheckListBoxColor : CheckedListBox
     {
-
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             base.OnDrawItem(e);

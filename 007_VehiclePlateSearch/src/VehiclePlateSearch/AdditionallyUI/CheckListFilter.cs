@@ -89,14 +89,13 @@ namespace VehiclePlateSearch.AdditionallyUI
 
             List<object> values = new List<object>();
             foreach (ContainerItem<object> item in chkBox.CheckedItems)
-                foreach (object tags in item.IdenticalTags)
-                {
-                    if (tags is IList)
-                        foreach (object tag in (IList)tags)
-                            values.Add(tag);
-                    else
-                        values.Add(tags);
-                }
+            {
+                if (item.Tags is IList)
+                    foreach (object tag in (IList)item.Tags)
+                        values.Add(tag);
+                else
+                    values.Add(item.Tags);
+            }
 
             return filterCreator.CreateFilterFromList(FilterName, values, FieldCompareOperation.OR);
         }
