@@ -73,6 +73,24 @@ namespace Tests
         }
 
         [Fact]
+        public void VehicleTracerReceivesTheStatusBeat()
+        {
+            Setup("28", 0);
+            var status = _core.WaitFor(m => m.SourceId == "28" && m.Action == "STATUS");
+            using (var tracer = new Tracer())
+            {
+                var client = tracer.Setup("1");
+                // The core hands the beat to each VEHICLE_TRACER object as a message of its own that
+                // names the source (the core stand-in relays lines as they are).
+                tracer.Core.Send("VEHICLE_TRACER|1|STATUS|source_type<" + status.SourceType + ">,source_id<" + status.SourceId + ">");
+                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                var beat = typeof(VehicleTracer.TracerClient).GetField("_beat", flags).GetValue(client);
+                var keys = (System.Collections.IDictionary)beat.GetType().GetField("_keys", flags).GetValue(beat);
+                Assert.NotNull(tracer.Until(() => keys.Contains("LPRDB28") ? "beat" : null));
+            }
+        }
+
+        [Fact]
         public void PlatesAreLookedUpByEachMethod()
         {
             Setup("21", 0);
