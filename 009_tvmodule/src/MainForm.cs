@@ -8,7 +8,7 @@ using DRAREREX.LocalizationForm;
 using System.Collections.Generic;
 using tv_module.CustomControls;
 using System.Drawing.Drawing2D;
-using Win32Api;
+using tv_module.Win32Api;
 using Newtonsoft.Json;
 
 namespace tv_module
@@ -32,8 +32,8 @@ namespace tv_module
             UILocalizer.Get().Localize(this);
             this.BackColor = Colors.CtrlForm;
 
-            // Both panels are placed here. The statistic panel goes last, so its button ends up
-            // pressed.
+            // Both panels are placed here in turn. The statistic panel goes last, so it is the one
+            // shown and its button ends up pressed.
             SetPanel(UserPanels.IncidentPanel);
             SetPanel(UserPanels.StatisticPanel);
             _statisticPanel.SendReact = new StatisticPanel.OnSendReact(SendReact);
@@ -347,6 +347,7 @@ namespace tv_module
 
             if (panel != null)
             {
+                tableLayoutPanelForm.Controls.Remove(tableLayoutPanelForm.GetControlFromPosition(0, 2));
                 tableLayoutPanelForm.Controls.Add(panel, 0, 2);
                 panel.Dock = DockStyle.Fill;
             }

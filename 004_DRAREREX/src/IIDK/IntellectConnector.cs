@@ -106,6 +106,11 @@ namespace DRAREREX.IIDK
             return message == null ? E_FAIL : Send(REACT_PREFIX + message);
         }
 
+        public int SendReact(React react)
+        {
+            return react == null ? E_FAIL : DoReact(react.ToString());
+        }
+
         public int Disconnect()
         {
             if (Disconnect(true))
