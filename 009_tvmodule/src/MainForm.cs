@@ -159,6 +159,8 @@ namespace tv_module
         /// Schedules the next clean at the next midnight, the next Monday at midnight, or the first
         /// of next month. For example, "day" at 22:30 gives 5,400,000 ms. "never" starts no timer.
         /// </summary>
+        private DateTime _cleanTime;
+
         private void setup_Timer()
         {
             if (_SetupParams.CleanStatistic != "never")
@@ -183,8 +185,11 @@ namespace tv_module
                     limitDt = limitDt.AddMonths(1);
                 }
 
+                _cleanTime = limitDt;
                 double tickTime = (limitDt - dt).TotalMilliseconds;
-                TimerCleanStatistic.Interval = Convert.ToInt32(tickTime);
+                // A timer waits at most int.MaxValue ms (24.8 days), so a later clean is waited for
+                // in steps.
+                TimerCleanStatistic.Interval = Convert.ToInt32(Math.Min(tickTime, int.MaxValue));
                 // Removing the handler before adding it keeps repeated SETUP messages from
                 // attaching it twice.
                 TimerCleanStatistic.Tick -= new EventHandler(TimerCleanStatistic_Tick);
@@ -196,9 +201,10 @@ namespace tv_module
         private void TimerCleanStatistic_Tick(object sender, EventArgs e)
         {
             // The timer is stopped, then rescheduled from the current time, so each clean lands on
-            // the next boundary.
+            // the next boundary; a tick before it (a step of a long wait) only reschedules.
             TimerCleanStatistic.Stop();
-            _statisticPanel.CleanStatisticOnlineTab();
+            if (DateTime.Now >= _cleanTime)
+                _statisticPanel.CleanStatisticOnlineTab();
             setup_Timer();
         }
 
