@@ -170,6 +170,82 @@ namespace Tests
         }
 
         [Fact]
+        public void ActivateDeactivateAndDeleteShowHideAndDropTheClient()
+        {
+            // The client's windows are WPF; beneath them the client holds whether it is shown, and
+            // DELETE first takes the tray form's handlers off it (its release then closes the
+            // windows).
+            using (var tracer = new Tracer())
+            {
+                var client = tracer.Setup("1");
+                tracer.Core.Send("VEHICLE_TRACER|1|ACTIVATE|");
+                Assert.NotNull(tracer.Until(() => client.Activated ? "" : null));
+                tracer.Core.Send("VEHICLE_TRACER|1|DEACTIVATE|");
+                Assert.NotNull(tracer.Until(() => client.Activated ? null : ""));
+                var changed = typeof(TracerClient).GetField("OnMessageChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.NotNull(changed.GetValue(client));
+                tracer.Core.Send("VEHICLE_TRACER|1|DELETE|");
+                Assert.NotNull(tracer.Until(() => changed.GetValue(client) == null ? "" : null));
+            }
+        }
+
+        [Fact]
+        public void DatabaseHitIsAnAlarmAndTheDatabaseBeatIsReportedAsItsError()
+        {
+            using (var tracer = new Tracer())
+            {
+                var client = tracer.Setup("1", ",BASES.id.count<1>,BASES.id.0<20>,BASES.name.0<Wanted>,BASES.sound.0<wanted.wav>");
+                // The beat events as the tray form joins them to the client (the client maps its
+                // beat keys to the bases in the part of SETUP after its windows).
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                Func<ErrorStatus> status = () => client.Errors.Errors.Last(e => e.Key == "DB_20").Status;
+                Action<string> beat = name => ((MulticastDelegate)typeof(TracerClient).GetField(name, flags).GetValue(client))
+                    .DynamicInvoke(client, new ContainingEventArgs<VehicleTracer.Interfaces.IObjectInfo>(new VehicleTracer.Implementation.ObjectInfo("LPRDB", "20")));
+                beat("OnBeatMissed");
+                Assert.Equal(ErrorStatus.Critical, status());
+
+                // An answer of the database is an alarm with its sound, and clears its error.
+                var found = Detection("m9");
+                found.SourceType = "VEHICLE_TRACER";
+                found.SourceId = "1";
+                found.Action = "SEARCH_RESULT_XML";
+                found.SetParam("base_id", "20");
+                tracer.Core.Send(found.ToString());
+                var message = tracer.Until(() => client.EventManager["m9"]);
+                Assert.Equal("wanted.wav", ((IAlarmWithSound)message.Alarm).Sound);
+                Assert.Equal(ErrorStatus.Ok, status());
+
+                beat("OnBeatMissed");
+                Assert.Equal(ErrorStatus.Critical, status());
+                beat("OnBeatRestored");
+                Assert.Equal(ErrorStatus.Ok, status());
+            }
+        }
+
+        [Fact]
+        public void AboutDialogShowsTheVersion()
+        {
+            using (var tracer = new Tracer())
+            {
+                string shown = null;
+                var close = new System.Windows.Forms.Timer { Interval = 300 };
+                close.Tick += (s, e) =>
+                {
+                    var about = Application.OpenForms.OfType<DRAREREX.GUI.About>().FirstOrDefault();
+                    if (about == null)
+                        return;
+                    close.Stop();
+                    shown = about.Controls.Find("verInfo", false).Single().Text;
+                    about.Close();
+                };
+                close.Start();
+                typeof(DRAREREX.GUI.BaseMainForm).GetMethod("OnAboutShow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tracer.Form, new object[] { null, EventArgs.Empty });
+                close.Dispose();
+                Assert.StartsWith("VehicleTracer, ver. ", shown);
+            }
+        }
+
+        [Fact]
         public void LogWindowShowsLinesAndClearEmptiesIt()
         {
             using (var tracer = new Tracer())
@@ -257,6 +333,7 @@ namespace Tests
 
                 detector.Send(Detection("m7").ToString());
                 Assert.Equal("A123BC77", new Tracer2(client).Message("m7").Plate);
+                Assert.Equal("d7", detector.WaitFor(m => m.Action == "PING_KEEPALIVE", 15).SourceId);
 
                 // No STATUS follows: the detector is missed after ten seconds.
                 var deadline = DateTime.Now.AddSeconds(20);
