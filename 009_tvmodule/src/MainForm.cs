@@ -155,12 +155,12 @@ namespace tv_module
             return dt.AddDays(-1 * diff).Date;
         }
 
+        private DateTime _cleanTime;
+
         /// <summary>
         /// Schedules the next clean at the next midnight, the next Monday at midnight, or the first
         /// of next month. For example, "day" at 22:30 gives 5,400,000 ms. "never" starts no timer.
         /// </summary>
-        private DateTime _cleanTime;
-
         private void setup_Timer()
         {
             if (_SetupParams.CleanStatistic != "never")
