@@ -50,7 +50,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// The outage file: the time of the last frame read, then the intervals.
+        /// The outage file: the time of the last frame read, then the intervals. The file is written
+        /// anew on each change, so a read that finds it busy or still empty is made again.
         /// </summary>
         private static List<DateTime> Outages(string id)
         {
@@ -58,23 +59,16 @@ namespace Tests
             {
                 try
                 {
-                    return File.ReadAllLines("arena_" + id + ".txt").Select(Convert.ToDateTime).ToList();
+                    var lines = File.ReadAllLines("arena_" + id + ".txt");
+                    if (lines.Length > 0)
+                        return lines.Select(Convert.ToDateTime).ToList();
                 }
                 catch (IOException)
                 {
-                    Thread.Sleep(50);
                 }
+                Thread.Sleep(50);
             }
             return null;
-        }
-
-        private static T Until<T>(Func<T> value, double seconds = 20) where T : class
-        {
-            var deadline = DateTime.Now.AddSeconds(seconds);
-            T result;
-            while ((result = value()) == null && DateTime.Now < deadline)
-                Thread.Sleep(100);
-            return result;
         }
 
         [Fact]
@@ -101,13 +95,13 @@ namespace Tests
             {
                 Assert.Equal("[device] client connected", device.StandardOutput.ReadLine());
                 // The first link records the time since the file was made.
-                Assert.NotNull(Until(() => Outages("s3").Count == 3 ? "" : null));
+                Assert.NotNull(Poll.Until(() => Outages("s3").Count == 3 ? "" : null, 20));
                 var read = Outages("s3")[0];
-                Assert.NotNull(Until(() => Outages("s3")[0] > read ? "" : null, 5));
+                Assert.NotNull(Poll.Until(() => Outages("s3")[0] > read ? "" : null, 5));
 
                 var dropped = DateTime.Now;
                 device.StandardInput.WriteLine("drop 2");
-                Assert.NotNull(Until(() => Outages("s3").Count == 5 ? "" : null));
+                Assert.NotNull(Poll.Until(() => Outages("s3").Count == 5 ? "" : null, 20));
                 // From the last frame read to the link's return, in whole seconds.
                 var outages = Outages("s3");
                 Assert.InRange(outages[3], dropped.AddSeconds(-2), dropped.AddSeconds(1));
@@ -143,12 +137,12 @@ namespace Tests
                 var dropped = DateTime.Now;
                 device.StandardInput.WriteLine("drop 3");
                 Assert.Equal("[device] link dropped for 3 s", device.StandardOutput.ReadLine());
-                Assert.NotNull(Until(() => { take(); return frames.Count >= 3 ? "" : null; }));
+                Assert.NotNull(Poll.Until(() => { take(); return frames.Count >= 3 && frames.Last().Item3 == frames.Last().Item4 ? "" : null; }, 20));
                 Assert.All(frames, f => Assert.InRange(f.Item1, dropped.AddSeconds(-2), dropped.AddSeconds(5)));
                 Assert.All(frames, f => Assert.Equal(new byte[] { 0xFF, 0xD8 }, f.Item2.Take(2)));
                 Assert.Equal(frames.Last().Item4, frames.Last().Item3);
                 // The fetched outage leaves the file.
-                Assert.NotNull(Until(() => Outages("s4").Count == 1 ? "" : null));
+                Assert.NotNull(Poll.Until(() => Outages("s4").Count == 1 ? "" : null, 20));
             }
             finally
             {

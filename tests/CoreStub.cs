@@ -76,4 +76,19 @@ namespace Tests
             _listener.Stop();
         }
     }
+
+    internal static class Poll
+    {
+        /// <summary>
+        /// The first value that is not null, asked again until the time is up; null when none comes.
+        /// </summary>
+        public static T Until<T>(Func<T> value, double seconds = 10) where T : class
+        {
+            var deadline = DateTime.Now.AddSeconds(seconds);
+            T result;
+            while ((result = value()) == null && DateTime.Now < deadline)
+                Thread.Sleep(50);
+            return result;
+        }
+    }
 }

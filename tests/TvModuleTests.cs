@@ -43,7 +43,7 @@ namespace Tests
             Form = Application.OpenForms.OfType<MainForm>().Single();
             // The core's messages are handed to the window's thread once its handle is made: under
             // Mono that is after Load, where the connection is made.
-            Assert.NotNull(Until(() => Form.InvokeRequired ? "" : null));
+            Assert.NotNull(Poll.Until(() => Form.InvokeRequired ? "" : null));
         }
 
         public T Ui<T>(Func<T> f) { return (T)Form.Invoke(f); }
@@ -69,15 +69,6 @@ namespace Tests
                 Core.Send(line);
             Thread.Sleep(300);
             Ui(() => { });
-        }
-
-        public T Until<T>(Func<T> value, double seconds = 10) where T : class
-        {
-            var deadline = DateTime.Now.AddSeconds(seconds);
-            T result;
-            while ((result = value()) == null && DateTime.Now < deadline)
-                Thread.Sleep(50);
-            return result;
         }
 
         public string[][] Rows(ListView list)
@@ -108,7 +99,7 @@ namespace Tests
                 open();
                 timer.Dispose();
             }));
-            Assert.NotNull(Until(() => answered ? "" : null));
+            Assert.NotNull(Poll.Until(() => answered ? "" : null));
         }
 
         public static string[] Reports(DateTime since, string text)
@@ -228,7 +219,7 @@ namespace Tests
                 // Single-phase: gone once older than auto_del_single_phase; a two-phase one stays.
                 tv.Send(Event("fast", "OverspeedAnalytic", time: DateTime.UtcNow.AddSeconds(-119)), Event("stop", "VehicleStopAnalytic", time: DateTime.UtcNow.AddSeconds(-300)));
                 Assert.Equal(2, tv.Rows(list).Length);
-                Assert.NotNull(tv.Until(() => tv.Rows(list).Length == 1 ? "" : null, 5));
+                Assert.NotNull(Poll.Until(() => tv.Rows(list).Length == 1 ? "" : null, 5));
                 Assert.Equal("Stopped vehicle", tv.Rows(list).Single()[1]);
 
                 tv.Send(Event("a1"), Event("a2"), Event("a3"));
@@ -397,7 +388,7 @@ namespace Tests
             MainForm._statisticFilters = new StatisticFilters();
             using (var tv = new TvModule())
             {
-                var loaded = tv.Until(() => MainForm._statisticFilters.Events.FirstOrDefault());
+                var loaded = Poll.Until(() => MainForm._statisticFilters.Events.FirstOrDefault());
                 Assert.Equal("OverspeedAnalytic", loaded.param);
                 Assert.False(loaded.IsCollaps);
             }

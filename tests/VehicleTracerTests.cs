@@ -53,16 +53,12 @@ namespace Tests
             Assert.True(Core.Accept(TimeSpan.FromSeconds(10)));
         }
 
+        /// <summary>
+        /// Poll.Until, pumping the form's messages between the tries.
+        /// </summary>
         public T Until<T>(Func<T> value, double seconds = 10) where T : class
         {
-            var deadline = DateTime.Now.AddSeconds(seconds);
-            T result;
-            while ((result = value()) == null && DateTime.Now < deadline)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return result;
+            return Poll.Until(() => { Application.DoEvents(); return value(); }, seconds);
         }
 
         public Msg Received(string action, double seconds = 10)
