@@ -1,8 +1,10 @@
 using System;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using DRAREREX.Misc;
 using Xunit;
 
@@ -59,11 +61,25 @@ namespace Tests
             return Convert.ToBase64String(Encoding.Unicode.GetBytes(xml));
         }
 
-        private void Setup(string id, string detector = "D1", int timeToPeek = 0, int queueCount = 1)
+        private void Setup(string id, string detector = "D1", int timeToPeek = 0, int queueCount = 1, bool classification = true)
         {
             _core.Send($"TRAFFIC|{id}|SETUP|name<Lane {id}>,data_sw<1>,incident_sw<1>,detect_presence_sw<1>,"
                 + $"queue_count_sw<{queueCount}>,time_to_peek<{timeToPeek}>,traffic_free_speed<50>,detector_id<{detector}>,"
-                + $"detector_zone_id<Z1>,detector_region_id<L1>,classification<{Classification()}>");
+                + "detector_zone_id<Z1>,detector_region_id<L1>" + (classification ? $",classification<{Classification()}>" : ""));
+        }
+
+        /// <summary>
+        /// The rows of dbo.TrafficData that the module wrote for its device.
+        /// </summary>
+        private static long TrafficRows(string id)
+        {
+            using (var connection = new SqlConnection(DRAREREXConnectionStringUtils.Oledb2Sql(DRAREREX.IIDK.DrarerexConnectionString.Get("traffic_db"))))
+            using (var command = new SqlCommand("SELECT COUNT(*) FROM dbo.TrafficData t JOIN dbo.Devices d ON d.ID = t.DeviceID WHERE d.IntDevID = @p", connection))
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("@p", id);
+                return Convert.ToInt64(command.ExecuteScalar());
+            }
         }
 
         private void CarOut(string id, int speed, double length, string detector = "D1")
@@ -98,6 +114,13 @@ namespace Tests
             Assert.Equal("Truck", msg.GetParam("class"));
             Assert.Equal(72, msg.GetParamAsInt32("speed"));
             Assert.Equal(500, msg.GetParamAsInt32("occup_time"));
+
+            // Without a classification in the SETUP, the shipped default one classifies.
+            Setup("19", classification: false);
+            CarOut("19", 72, 12.5);
+            Assert.Equal("Truck", WaitFor("19", "VEHICLE_DATA").GetParam("class"));
+            CarOut("19", 72, 4);
+            Assert.Equal("Car", WaitFor("19", "VEHICLE_DATA").GetParam("class"));
         }
 
         [Fact]
@@ -166,14 +189,20 @@ namespace Tests
         [Fact]
         public void DeleteReleasesTheClient()
         {
-            Setup("17");
+            Setup("17", timeToPeek: 1);
+            Assert.NotNull(WaitFor("17", "TRAFFIC_DATA"));
             _core.Send("TRAFFIC|17|DELETE|");
+            Thread.Sleep(500);
+            long rows = TrafficRows("17");
             CarOut("17", 40, 4);
             _core.Send("TRAFFIC|17|GET_QUEUE_COUNT|");
-            Setup("18");
-            CarOut("18", 40, 4);
-            Assert.Equal("18", _core.WaitFor(m => m.SourceId == "17" || (m.SourceId == "18" && m.Action == "VEHICLE_DATA")).SourceId);
-            Assert.Null(_core.WaitFor(m => m.SourceId == "17", 1));
+            // Neither the core nor the database hears of the lane again...
+            Assert.Null(_core.WaitFor(m => m.SourceId == "17", 2.5));
+            Assert.Equal(rows, TrafficRows("17"));
+            // ...until a new SETUP starts it again.
+            Setup("17");
+            CarOut("17", 40, 4);
+            Assert.NotNull(WaitFor("17", "VEHICLE_DATA"));
         }
     }
 }

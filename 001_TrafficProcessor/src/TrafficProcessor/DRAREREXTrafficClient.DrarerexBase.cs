@@ -118,8 +118,11 @@ namespace TrafficProcessor
 
         public override void Release()
         {
-            // Dropped before the base release so no further results reach old subscribers.
+            // Dropped before the base release so no further results reach old subscribers; the
+            // processing and the database worker end with the client.
             OnCompleteData = null;
+            m_DrarerexProcessingModule.Stop();
+            m_DBModule.Disconnect();
             base.Release();
         }
         #endregion methods
