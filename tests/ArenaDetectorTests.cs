@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -143,6 +144,18 @@ namespace Tests
                 Assert.Equal(frames.Last().Item4, frames.Last().Item3);
                 // The fetched outage leaves the file.
                 Assert.NotNull(Poll.Until(() => Outages("s4").Count == 1 ? "" : null, 20));
+
+                // Deleted during a back-fill, with a frame waiting for the host, the session ends its
+                // FTP worker.
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                var ftp = typeof(ArenaClient).GetField("m_ftpServer", flags).GetValue(client);
+                var worker = (Thread)typeof(FtpFileServer).GetField("m_thread", flags).GetValue(ftp);
+                var held = typeof(FtpFileServer).GetField("m_buf", flags);
+                device.StandardInput.WriteLine("drop 3");
+                Assert.NotNull(Poll.Until(() => device.StandardOutput.ReadLine() == "[device] link dropped for 3 s" ? "" : null));
+                Assert.NotNull(Poll.Until(() => held.GetValue(ftp), 20));
+                SessionManager.DeleteSession(session);
+                Assert.NotNull(Poll.Until(() => worker.IsAlive ? null : "", 10));
             }
             finally
             {

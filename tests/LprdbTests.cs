@@ -70,6 +70,13 @@ namespace Tests
             Setup("20", 0);
             Assert.NotNull(_core.WaitFor(m => m.SourceId == "20" && m.Action == "STATUS"));
             Assert.Equal("LPRDB", _core.WaitFor(m => m.SourceId == "20" && m.Action == "STATUS").SourceType);
+
+            // DELETE stops the beat; a new SETUP of the object answers with its new settings.
+            _core.Send("LPRDB|20|DELETE|");
+            _core.WaitFor(m => false, 1);
+            Assert.Null(_core.WaitFor(m => m.SourceId == "20" && m.Action == "STATUS", 3));
+            Setup("20", 1);
+            Assert.Equal("B456OP99", Lookup("20", "456").GetParam("column.0.value"));
         }
 
         [Fact]
@@ -195,6 +202,12 @@ namespace Tests
                 Assert.Contains(rows, r => r.plate == "R001RR77" && !r.deleted);
                 Assert.Equal("from the other server", rows.Single(r => r.plate == "R002RR77").comment);
                 Assert.True(rows.Single(r => r.plate == "R003RR77").deleted);
+
+                // After DELETE no pass (one each 10 s) brings a new row across.
+                Thread.Sleep(2000);
+                service.Create(remoteRest + other + "/create", row("R004RR77")).Wait();
+                Thread.Sleep(12000);
+                Assert.DoesNotContain(service.Get(LprdbFixture.Rest + local + "/list?compressed=0").Result.rows, r => r.plate == "R004RR77");
             }
         }
     }

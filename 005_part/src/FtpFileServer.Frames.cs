@@ -6,11 +6,15 @@ using System.Threading;
     partial class FtpFileServer
     {
         /// <summary>
-        /// Stops the worker, which sees m_stop between and during its downloads.
+        /// Stops the worker, which sees m_stop between and during its downloads; a frame that it
+        /// holds for the host is dropped, so it does not wait for the host to take it.
         /// </summary>
         public void Destroy()
         {
             m_stop = true;
+            m_mutex.WaitOne();
+            m_buf = null;
+            m_mutex.ReleaseMutex();
             m_linkLostIntervals.OnIntervalAdd -= this.onAddNewInterval;
             if (m_thread != null && m_thread != Thread.CurrentThread)
             {

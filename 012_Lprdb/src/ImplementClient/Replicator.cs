@@ -80,6 +80,15 @@ namespace Lprdb.ImplementClient
         }
 
         /// <summary>
+        /// The passes end with the client: DELETE, DEACTIVATE and a new SETUP release it.
+        /// </summary>
+        public override void Release()
+        {
+            Stop();
+            base.Release();
+        }
+
+        /// <summary>
         /// The Guid is written in hyphenated "D" form. The local URL uses the port of the settings,
         /// and so does a remote address that gives none ("host:port" gives its own).
         /// </summary>
