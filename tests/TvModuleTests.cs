@@ -289,13 +289,41 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A click on the mark of the filter dialog's row of that text; false when the row lies
+        /// outside its list.
+        /// </summary>
+        private static bool Click(Form dialog, string list, string text)
+        {
+            var view = TvModule.Field<ListView>(dialog, list);
+            var mark = view.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == text).SubItems[0].Bounds;
+            var point = new System.Drawing.Point(mark.X + mark.Width / 2, mark.Y + mark.Height / 2);
+            if (!view.ClientRectangle.Contains(point) || !dialog.ClientRectangle.Contains(dialog.PointToClient(view.PointToScreen(point))))
+                return false;
+            Cursor.Position = view.PointToScreen(point);
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { EventArgs.Empty });
+            return true;
+        }
+
+        /// <summary>
+        /// Whether the button lies inside the window.
+        /// </summary>
+        private static bool Inside(TvModule tv, Control panel, string button)
+        {
+            return tv.Ui(() =>
+            {
+                var control = TvModule.Field<Control>(panel, button);
+                return control.Visible && tv.Form.RectangleToScreen(tv.Form.ClientRectangle).Contains(control.RectangleToScreen(control.ClientRectangle));
+            });
+        }
+
         [Fact]
         public void StatisticFilterLeavesOutWhatItMarksAndPrintTakesTheInterval()
         {
             var started = DateTime.Now.AddSeconds(-1);
             using (var tv = new TvModule())
             {
-                tv.Send(TvModule.Setup + ",clean_statistic<never>");
+                tv.Send(TvModule.Setup.Replace("w<50>", "w<40>") + ",clean_statistic<never>");
                 var tabs = TvModule.Field<TabControl>(tv.Statistic, "tabControlStatistic");
                 tv.Ui(() =>
                 {
@@ -304,21 +332,29 @@ namespace Tests
                 });
                 tv.Send("TV_MODULE|5|ADD_TYPES|data<[{\"type\":\"Car\",\"subtype\":\"Sedan\"},{\"type\":\"Truck\",\"subtype\":\"Heavy\"}]>",
                     "TV_MODULE|5|ADD_COMPRESS_EVENTS|ts_id<1>,data<[{\"analytic_id\":\"OverspeedAnalytic\",\"parameters\":[{\"lane\":\"1\",\"count\":\"4\"}]},{\"analytic_id\":\"TrafficJamAnalytic\",\"parameters\":[{\"lane\":\"1\",\"count\":\"2\"}]}]>",
-                    "TV_MODULE|5|ADD_COMPRESS_EVENTS|ts_id<2>,data<[{\"analytic_id\":\"TrafficJamAnalytic\",\"parameters\":[{\"lane\":\"1\",\"count\":\"5\"}]}]>");
+                    "TV_MODULE|5|ADD_COMPRESS_EVENTS|ts_id<2>,data<[{\"analytic_id\":\"TrafficJamAnalytic\",\"parameters\":[{\"lane\":\"1\",\"count\":\"5\"}]},{\"analytic_id\":\"LostCargoAnalytic\",\"parameters\":[{\"lane\":\"1\",\"count\":\"1\"}]}]>",
+                    "TV_MODULE|5|ADD_COMPRESS_PROTOCOLS|ts_id<2>,data<[{\"type\":\"Truck\",\"subtype\":\"Heavy\",\"parameters\":[{\"lane\":\"1\",\"count\":\"3\"}]}]>");
+                Assert.Contains(tv.Rows(tv.List(tv.Statistic, "listViewArchive")), r => r[1] == "Lost cargo");
                 string[] vehicles = null;
+                bool[] shown = null;
                 tv.Modal(() => TvModule.Field<ButtonCustom>(tv.Statistic, "buttonFilter").PerformClick(), f => f is StatisticFilterForm, f =>
                 {
                     var filters = TvModule.Field<StatisticFilters>(f, "Filters");
                     vehicles = filters.Vehicles.Select(v => v.param).ToArray();
                     filters.Events.Single(e => e.param == "OverspeedAnalytic").IsCollaps = false;
                     filters.Tss.Single(t => t.param == "1").IsCollaps = false;
+                    // The seventh event and a vehicle type are marked with a click on their mark,
+                    // where the dialog shows them.
+                    shown = new[] { Click(f, "listViewEvents", "Lost cargo"), Click(f, "listViewVehicles", "Truck:Heavy") };
                     TvModule.Field<ButtonCustom>(f, "buttonOk").PerformClick();
                 });
                 Assert.Equal(new[] { "Car:Sedan", "Truck:Heavy" }, vehicles);
+                Assert.Equal(new[] { true, true }, shown);
                 var archive = tv.Rows(tv.List(tv.Statistic, "listViewArchive"));
-                Assert.DoesNotContain(archive, r => r[1] == "Overspeed");
+                Assert.DoesNotContain(archive, r => r[1] == "Overspeed" || r[1] == "Lost cargo" || r[1] == "Truck:Heavy");
                 Assert.Equal(new[] { "", "Traffic jam", "5" }, archive.Single(r => r[1] == "Traffic jam"));
 
+                Assert.True(Inside(tv, tv.Statistic, "buttonPrint"));
                 tv.Ui(() => TvModule.Field<ButtonCustom>(tv.Statistic, "buttonPrint").PerformClick());
                 var report = TvModule.Reports(started, "<detector>South</detector>");
                 Assert.Contains(report, r => r.Contains("StatisticReport.rst") && r.Contains("<interval>") && r.Contains("<cell>5</cell>"));
@@ -362,9 +398,13 @@ namespace Tests
             using (var tv = new TvModule())
             {
                 var table = TvModule.Field<TableLayoutPanel>(tv.Form, "tableLayoutPanelForm");
+                // In the narrowest window that a SETUP gives, both panels show their buttons.
+                tv.Send(TvModule.Setup.Replace("w<50>", "w<40>") + ",clean_statistic<never>");
                 Assert.Same(tv.Statistic, tv.Ui(() => table.GetControlFromPosition(0, 2)));
+                Assert.True(Inside(tv, tv.Statistic, "buttonFilter") && Inside(tv, tv.Statistic, "buttonPrint"));
                 tv.Ui(() => TvModule.Field<ButtonCustom>(tv.Form, "IncidentsBtn").PerformClick());
                 Assert.Same(tv.Incidents, tv.Ui(() => table.GetControlFromPosition(0, 2)));
+                Assert.True(Inside(tv, tv.Incidents, "buttonPrintIncidents") && Inside(tv, tv.Incidents, "CleanIncidents"));
                 Assert.False(tv.Ui(() => table.Controls.Contains(tv.Statistic)));
                 Assert.True(TvModule.Field<ButtonCustom>(tv.Form, "IncidentsBtn").IsPressed);
                 Assert.False(TvModule.Field<ButtonCustom>(tv.Form, "StaisticBtn").IsPressed);
