@@ -341,6 +341,38 @@ namespace Tests
         }
 
         [Fact]
+        public void DetectionReachesTheMonitorTileOfItsDetectorOnly()
+        {
+            // The message sources that the monitor window gives its tiles, on the client.
+            var client = Client();
+            GlobalSetting.Handle.SetSetting<IDetector>("d1", new Detector { Id = "d1", Name = "North", Ip = "127.0.0.1" });
+            var tiles = new[] { "d1", "d2" }.ToDictionary(id => id, id => new VehicleTracer.GUI.DetectorMessageSource(client, id));
+            var records = tiles.Keys.ToDictionary(id => id, id => new List<VehicleTracerCommon.GUI.TracerGuiRecordAdapter>());
+            Msg detection;
+            foreach (var tile in tiles)
+                tile.Value.OnMessage += (s, e) => records[tile.Key].Add(e.Data);
+            using (var detector = new CoreStub(986))
+            {
+                var connector = new DetectorsConnector(client);
+                connector.Setup(new TracerClientSettings { DetectorIds = new[] { "d1" } });
+                Assert.True(detector.Accept(TimeSpan.FromSeconds(10)));
+                detection = Detection("m1");
+                detection.SourceId = "d1";
+                detector.Send(detection.ToString());
+                Assert.NotNull(Poll.Until(() => records["d1"].FirstOrDefault()));
+                Assert.Equal("A123BC77", records["d1"].Single().Plate);
+                Assert.Empty(records["d2"]);
+                connector.Dispose();
+            }
+            // A disposed source raises no more.
+            tiles["d1"].Dispose();
+            detection = Detection("m2");
+            detection.SourceId = "d1";
+            client.EventManager.SetEvent(detection.CreateTracerMessage(client));
+            Assert.Single(records["d1"]);
+        }
+
+        [Fact]
         public void MessagesWaitForTheirFrameAndReachTheFilterWithTheirAlarm()
         {
             var client = Client();

@@ -55,7 +55,11 @@ namespace VehicleTracer.GUI
     private void onNeedControl(object sender, Crator.CreateControlEventArgs e)
     {
       var detector = TracerManager.Settings.GetDetector(detectorIds[e.ControlIndex]);
-      e.Control = new DetectorControl { Title = detector != null ? detector.Name : detectorIds[e.ControlIndex] };
+      e.Control = new DetectorControl
+      {
+        Title = detector != null ? detector.Name : detectorIds[e.ControlIndex],
+        MessageSource = new DetectorMessageSource(TracerManager, detectorIds[e.ControlIndex])
+      };
     }
   }
 }
