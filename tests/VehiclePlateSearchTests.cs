@@ -238,10 +238,13 @@ namespace Tests
             Assert.Equal(25, first.Length);
             Assert.Equal(31, _app.Ui(() => pager.ItemsCount));
             Assert.Equal("T0001TT", first[0]);
+            // The grid's cells are bound to the rows.
+            Assert.Equal("T0001TT", _app.Ui(() => Grid.Rows[0].Cells["numbers.text"].FormattedValue));
             Await(() => pager.Controls.OfType<Button>().First(b => b.Text == ">").PerformClick());
             Assert.Equal(6, Plates().Length);
-            Await(() => typeof(SearchPanelControl).GetMethod("_dataGridView_CellMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(_panel, new object[] { Grid, new DataGridViewCellMouseEventArgs(Grid.Columns["frames.time"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) }));
+            // A click on the header, as the grid reports it.
+            Await(() => typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Grid, new object[] { new DataGridViewCellMouseEventArgs(Grid.Columns["frames.time"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) }));
             Assert.Equal("T0006TT", Plates()[0]);
         }
 
@@ -267,27 +270,14 @@ namespace Tests
         [Fact]
         public void SeveralDatabasesAreSearchedAtOnceAndMissingImagesComeFromTheImageServer()
         {
-            var image = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Languages", "en", "countries.xml")).Take(10).ToArray();
-            using (var server = new HttpListener())
+            // The image server stand-in, which prints each request it answers.
+            var info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImageServer.exe") + "\" 10005") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var server = System.Diagnostics.Process.Start(info))
             {
-                server.Prefixes.Add("http://127.0.0.1:10005/lprserver/");
-                server.Start();
                 var served = new List<string>();
-                var serving = new Thread(() =>
-                {
-                    try
-                    {
-                        while (true)
-                        {
-                            var context = server.GetContext();
-                            lock (served) served.Add(context.Request.Url.AbsolutePath);
-                            context.Response.OutputStream.Write(image, 0, image.Length);
-                            context.Response.Close();
-                        }
-                    }
-                    catch (Exception) { }
-                }) { IsBackground = true };
-                serving.Start();
+                server.OutputDataReceived += (s, e) => { lock (served) served.Add(e.Data); };
+                server.BeginOutputReadLine();
+                Assert.NotNull(Poll.Until(() => { lock (served) return served.FirstOrDefault(); }));
                 var second = new ConnectionHolder("second", "Data Source=127.0.0.1,1433;Initial Catalog=psim;User ID=sa;Password=sa", "127.0.0.1", 10005);
                 _app.Ui(() => { _panel.Attach(second); FilterDetailQuery.Handle[second.Key] = second; second.Checked = true; });
                 try
@@ -295,13 +285,16 @@ namespace Tests
                     Search(() => _form.filterPanel.platePanelFilter.Plate = "E001EE78");
                     var rows = _app.Ui(() => ((DataTable)Grid.DataSource).Rows.Cast<DataRow>().ToArray());
                     Assert.Equal(new[] { "local", "second" }, rows.Select(r => r["tags"].ToString()).OrderBy(t => t));
-                    Assert.Equal(image, (byte[])rows.Single(r => (string)r["tags"] == "second")["frames.frame"]);
-                    lock (served) Assert.Contains("/lprserver/GetImage/Frames/77777777-0000-0000-0000-000000000007", served);
+                    var image = (byte[])rows.Single(r => (string)r["tags"] == "second")["frames.frame"];
+                    Assert.Equal(new byte[] { 0xFF, 0xD8 }, image.Take(2));
+                    lock (served) Assert.Contains("[images] GET /lprserver/GetImage/Frames/77777777-0000-0000-0000-000000000007", served);
+                    // A preview that neither the row nor the server gives shows no image.
+                    Assert.Null(_app.Ui(() => Grid.Rows[0].Cells["frames.preview_frame"].FormattedValue));
                 }
                 finally
                 {
                     _app.Ui(() => { second.Checked = false; FilterDetailQuery.Handle[second.Key] = null; });
-                    server.Stop();
+                    server.Kill();
                 }
             }
         }
@@ -439,7 +432,23 @@ namespace Tests
                 dates.useMinimum = true;
                 dates.CreateFilter(new FilterCreator());
             });
-            var restored = _app.Ui(() => { var d = new DatePanelFilter(); d.LoadDateTime(); return Tuple.Create(d.DateTimeMin, d.useMinimum); });
+            // A restart: the settings as the program starts with them, and a new window, whose
+            // pickers' bindings do not undo the saved range.
+            var restored = _app.Ui(() =>
+            {
+                var settings = Form1._settings;
+                Form1._settings = new VehicleTracerCommon.PlateSearchSettings();
+                VehiclePlateSearch.Properties.Settings.Default.Reload();
+                using (var form = new Form1())
+                {
+                    form.Show();
+                    var d = form.filterPanel.datePanelFilter;
+                    var shown = Tuple.Create(d.DateTimeMin, d.useMinimum);
+                    form.Close();
+                    Form1._settings = settings;
+                    return shown;
+                }
+            });
             Assert.Equal(from, restored.Item1);
             Assert.True(restored.Item2);
         }

@@ -12,6 +12,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace SqlServer
@@ -29,7 +30,9 @@ namespace SqlServer
             while (true)
             {
                 var client = await listener.AcceptTcpClientAsync();
-                _ = Task.Run(() => new TdsSession(client, postgres).Run());
+                // Each session blocks on its connection for as long as it is open: a thread of its
+                // own, so open sessions never starve the new ones.
+                new Thread(() => new TdsSession(client, postgres).Run()) { IsBackground = true }.Start();
             }
         }
     }

@@ -60,7 +60,8 @@ namespace VehiclePlateSearch
             searchPanel.ExternalFind = this;
             searchPanel.ControlMonitor = _settings.ControlMonitor;
             eventFilterPanel.AllowContactingReport = false;
-            filterPanel.datePanelFilter.LoadDateTime();
+            // After the pickers' bindings to the settings have set them, when the form loads.
+            Load += (s, e) => filterPanel.datePanelFilter.LoadDateTime();
 
             Size = Settings.Default.FormSize;
 

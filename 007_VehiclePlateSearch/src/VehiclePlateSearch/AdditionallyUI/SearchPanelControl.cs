@@ -220,6 +220,8 @@ namespace VehiclePlateSearch.AdditionallyUI
             
             resources.ApplyResources(this._dataGrid, "_dataGridView");
             this._dataGrid.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_CellMouseClick);
+            this._dataGrid.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_ColumnHeaderMouseClick);
+            this._dataGrid.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this._dataGridView_CellFormatting);
             this._dataGrid.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_CellMouseDown);
             this._dataGrid.CellMouseDoubleClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_CellMouseDoubleClick);
             this._dataGrid.KeyDown += new System.Windows.Forms.KeyEventHandler(this._dataGridView_KeyDown);
@@ -299,6 +301,8 @@ namespace VehiclePlateSearch.AdditionallyUI
             // Removal with a new delegate works because delegates compare equal by target and
             // method.
             this._dataGrid.CellMouseClick -= new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_CellMouseClick);
+            this._dataGrid.ColumnHeaderMouseClick -= new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_ColumnHeaderMouseClick);
+            this._dataGrid.CellFormatting -= new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this._dataGridView_CellFormatting);
             this._dataGrid.CellMouseDown -= new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_CellMouseDown);
             this._dataGrid.CellMouseDoubleClick -= new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._dataGridView_CellMouseDoubleClick);
             this._dataGrid.KeyDown -= new System.Windows.Forms.KeyEventHandler(this._dataGridView_KeyDown);
@@ -721,6 +725,10 @@ namespace VehiclePlateSearch.AdditionallyUI
                         if (create.CreatedColumn != null)
                         {
                             create.CreatedColumn.Name = col.ColumnName;
+                            // Cells bind by the table's column name, which is also the grid column
+                            // Name matched against _fields below; set before the column is added,
+                            // which Mono needs to bind its cells.
+                            create.CreatedColumn.DataPropertyName = col.ColumnName;
                             // Frozen columns are inserted at index 0, so they always come before
                             // unfrozen ones. Their relative order is reversed: image columns A
                             // then B end up as B, A.
@@ -732,9 +740,6 @@ namespace VehiclePlateSearch.AdditionallyUI
                             {
                                 _dataGrid.Columns.Add(create.CreatedColumn);
                             }
-                            // Cells bind by the table's column name, which is also the grid column
-                            // Name matched against _fields below.
-                            create.CreatedColumn.DataPropertyName = col.ColumnName;
                         }
                     }                    
                 }
@@ -892,6 +897,13 @@ namespace VehiclePlateSearch.AdditionallyUI
             { 
                 contextMenuStrip1.Show(_dataGrid, _dataGrid.PointToClient(Cursor.Position)); 
             }
+        }
+
+        private void _dataGridView_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (_query != null && _query.QueryType == QueryType.CONTACTS)
+                return;
+
             // A left click on the "frames.time" header flips the sort direction and reloads the
             // current page.
             if (e.Button == MouseButtons.Left && isColumnFrameTimeOk(sender,e) && Enabled && !searchHeader.IsError)
@@ -899,7 +911,17 @@ namespace VehiclePlateSearch.AdditionallyUI
                 _isDesc = !_isDesc;
                 onChangedPageProcess();
             }
-            
+        }
+
+        private void _dataGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            // An image cell that holds no image (DBNull) shows none: Mono fails painting it
+            // otherwise.
+            if (e.Value == DBNull.Value && _dataGrid.Columns[e.ColumnIndex] is DataGridViewImageColumn)
+            {
+                e.Value = null;
+                e.FormattingApplied = true;
+            }
         }
 
         private void _dataGridView_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
