@@ -21,7 +21,7 @@ namespace Tests
             return new DeviceLaneSettings { DeviceID = "dev" + _id, LaneID = "lane" + _id, ZoneID = "zone" + _id, LaneName = "Lane 1", ZoneDescription = "North", CamGeoPosition = "55.75,37.62" };
         }
 
-        private static object Scalar(string sql, string param)
+        internal static object Scalar(string sql, string param)
         {
             using (var connection = new SqlConnection(DRAREREXConnectionStringUtils.Oledb2Sql(DRAREREX.IIDK.DrarerexConnectionString.Get("traffic_db"))))
             using (var command = new SqlCommand(sql, connection))

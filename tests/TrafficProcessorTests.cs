@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -73,13 +72,7 @@ namespace Tests
         /// </summary>
         private static long TrafficRows(string id)
         {
-            using (var connection = new SqlConnection(DRAREREXConnectionStringUtils.Oledb2Sql(DRAREREX.IIDK.DrarerexConnectionString.Get("traffic_db"))))
-            using (var command = new SqlCommand("SELECT COUNT(*) FROM dbo.TrafficData t JOIN dbo.Devices d ON d.ID = t.DeviceID WHERE d.IntDevID = @p", connection))
-            {
-                connection.Open();
-                command.Parameters.AddWithValue("@p", id);
-                return Convert.ToInt64(command.ExecuteScalar());
-            }
+            return Convert.ToInt64(TrafficDatabaseTests.Scalar("SELECT COUNT(*) FROM dbo.TrafficData t JOIN dbo.Devices d ON d.ID = t.DeviceID WHERE d.IntDevID = @p", id));
         }
 
         private void CarOut(string id, int speed, double length, string detector = "D1")
