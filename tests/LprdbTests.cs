@@ -71,12 +71,23 @@ namespace Tests
             Assert.NotNull(_core.WaitFor(m => m.SourceId == "20" && m.Action == "STATUS"));
             Assert.Equal("LPRDB", _core.WaitFor(m => m.SourceId == "20" && m.Action == "STATUS").SourceType);
 
-            // DELETE stops the beat; a new SETUP of the object answers with its new settings.
+            // A replicator of the same id is another object: its SETUP and DELETE leave the list alone.
+            const string replicator = "LPRDB_REPLICATOR|20|SETUP|name<Replicator>,LPRDB.id.count<0>,local_guid<";
+            _core.Send(replicator + Guid.NewGuid() + ">");
+            _core.Send("LPRDB_REPLICATOR|20|DELETE|");
+            Assert.Equal("A123BC77", Lookup("20", "a123bc77").GetParam("column.0.value"));
+
+            // DELETE stops the beat; a new SETUP of the object answers with its new settings, and a
+            // repeated one with its new name, beside a replicator of its id.
             _core.Send("LPRDB|20|DELETE|");
             _core.WaitFor(m => false, 1);
             Assert.Null(_core.WaitFor(m => m.SourceId == "20" && m.Action == "STATUS", 3));
+            _core.Send(replicator + Guid.NewGuid() + ">");
             Setup("20", 1);
             Assert.Equal("B456OP99", Lookup("20", "456").GetParam("column.0.value"));
+            _core.Send("LPRDB|20|SETUP|name<Renamed>,guid<" + Guid.NewGuid() + ">," + Wanted + ",method<1>");
+            Assert.Equal("Renamed", Lookup("20", "456").GetParam("lprdb_name"));
+            _core.Send("LPRDB_REPLICATOR|20|DELETE|");
         }
 
         [Fact]
@@ -163,6 +174,12 @@ namespace Tests
             service.Delete(LprdbFixture.Rest + list + "/delete", "Ivanov", new[] { "T002TT77" }, "vm").Wait();
             var after = service.Get(LprdbFixture.Rest + list + "/list?compressed=0").Result;
             Assert.True(after.rows.Single(r => r.plate == "T002TT77").deleted);
+            // Clients that leave before their answer end only their own requests.
+            var request = Encoding.ASCII.GetBytes("GET /lprdb/" + list + "/list?compressed=0 HTTP/1.1\r\nHost: 127.0.0.1\r\n\r\n");
+            for (int i = 0; i < 5; i++)
+                using (var client = new System.Net.Sockets.TcpClient("127.0.0.1", 10003) { LingerState = new System.Net.Sockets.LingerOption(true, 0) })
+                    client.GetStream().Write(request, 0, request.Length);
+            Thread.Sleep(1000);
             Assert.Contains("\"info\"", new System.Net.WebClient().DownloadString("http://127.0.0.1:10003/info"));
         }
 

@@ -61,7 +61,7 @@ namespace Lprdb
                     break;
                 case "DEACTIVATE":
                 case "DELETE":
-                    _clients.RemoveClient(msg.SourceId);
+                    _clients.RemoveClient(key(msg));
                     break;
                 case "NUMBER_DETECTED":
                     var plate = msg.GetParamFromBase64("unicode_plate") ?? msg.GetParam("plate");
@@ -89,13 +89,14 @@ namespace Lprdb
                 InternalDatabase = msg.GetParamAsInt32("internal_database") != 0,
                 IsExtendedMode = msg.GetParamAsInt32("extended_mode") != 0
             };
-            var client = _clients.GetClient(msg.SourceId) as LprDRAREREXClient;
+            var client = _clients.GetClient(key(msg)) as LprDRAREREXClient;
             if (client == null)
             {
                 client = new LprDRAREREXClient(msg.SourceType, msg.SourceId, msg.GetParam("name"));
                 client.SendMsgToCore += (sender, e) => _connector.Send(e.Data.ToString());
-                _clients.AddClient(msg.SourceId, client);
+                _clients.AddClient(key(msg), client);
             }
+            client.Name = msg.GetParam("name");
             client.Translate(command);
         }
 
@@ -106,7 +107,7 @@ namespace Lprdb
         /// </summary>
         private static void setupReplicator(Msg msg)
         {
-            _clients.RemoveClient(msg.SourceId);
+            _clients.RemoveClient(key(msg));
             var servers = new List<Replicator.LprDb>();
             for (int i = 0; i < msg.GetParamAsInt32("LPRDB.id.count"); i++)
             {
@@ -123,8 +124,16 @@ namespace Lprdb
                 ServersPriority = msg.GetParamAsInt32("servers_priority") != 0
             };
             replicator.OnMessage += (sender, e) => Logger.Instance.WriteLine(e.Message);
-            _clients.AddClient(msg.SourceId, replicator);
+            _clients.AddClient(key(msg), replicator);
             replicator.Start();
+        }
+
+        /// <summary>
+        /// The core numbers each object type on its own: an object is kept under its type and id.
+        /// </summary>
+        private static string key(Msg msg)
+        {
+            return msg.SourceType + " - " + msg.SourceId;
         }
 
         /// <summary>

@@ -90,9 +90,17 @@ namespace Stubs
             }
             catch (Exception ex)
             {
-                context.Response.StatusCode = 500;
-                using (var writer = new StreamWriter(context.Response.OutputStream))
-                    writer.Write(ex.Message);
+                try
+                {
+                    context.Response.StatusCode = 500;
+                    using (var writer = new StreamWriter(context.Response.OutputStream))
+                        writer.Write(ex.Message);
+                }
+                catch (Exception)
+                {
+                    // The answer was begun, or its client has gone: this request ends here.
+                    context.Response.Abort();
+                }
             }
         }
 
