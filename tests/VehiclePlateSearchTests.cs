@@ -246,6 +246,23 @@ namespace Tests
             Await(() => typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(Grid, new object[] { new DataGridViewCellMouseEventArgs(Grid.Columns["frames.time"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) }));
             Assert.Equal("T0006TT", Plates()[0]);
+
+            // Searches after the results were scrolled to the right, as the scroll bar's arrow
+            // does it, with rows and with none: each grid is painted without a failure.
+            var failures = new List<Exception>();
+            System.Threading.ThreadExceptionEventHandler failed = (s, e) => { lock (failures) failures.Add(e.Exception); };
+            _app.Ui(() => Application.ThreadException += failed);
+            foreach (var plate in new[] { "NO SUCH", "", "" })
+            {
+                _app.Ui(() =>
+                {
+                    var bar = Grid.Controls.OfType<HScrollBar>().First();
+                    typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new ScrollEventArgs(ScrollEventType.SmallIncrement, bar.Value = 300) });
+                });
+                Assert.Equal(plate == "" ? 25 : 0, Search(() => _form.filterPanel.platePanelFilter.Plate = plate).Length);
+            }
+            _app.Ui(() => { Grid.Refresh(); Application.ThreadException -= failed; });
+            lock (failures) Assert.Empty(failures);
         }
 
         [Fact]
@@ -285,11 +302,12 @@ namespace Tests
                     Search(() => _form.filterPanel.platePanelFilter.Plate = "E001EE78");
                     var rows = _app.Ui(() => ((DataTable)Grid.DataSource).Rows.Cast<DataRow>().ToArray());
                     Assert.Equal(new[] { "local", "second" }, rows.Select(r => r["tags"].ToString()).OrderBy(t => t));
-                    var image = (byte[])rows.Single(r => (string)r["tags"] == "second")["frames.frame"];
+                    // The frame that the database lacks comes from the server into the Frame column.
+                    Assert.False(rows[0].Table.Columns.Contains("frames.frame"));
+                    var image = (byte[])rows.Single(r => (string)r["tags"] == "second")["frames.preview_frame"];
                     Assert.Equal(new byte[] { 0xFF, 0xD8 }, image.Take(2));
                     lock (served) Assert.Contains("[images] GET /lprserver/GetImage/Frames/77777777-0000-0000-0000-000000000007", served);
-                    // A preview that neither the row nor the server gives shows no image.
-                    Assert.Null(_app.Ui(() => Grid.Rows[0].Cells["frames.preview_frame"].FormattedValue));
+                    Assert.IsAssignableFrom<System.Drawing.Image>(_app.Ui(() => Grid.Rows[0].Cells["frames.preview_frame"].FormattedValue));
                 }
                 finally
                 {
@@ -313,7 +331,7 @@ namespace Tests
             _app.Ui(() => typeof(SearchPanelControl).GetMethod("executeDetail", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_panel, new object[] { keep }));
             Assert.True(answered.Wait(30000));
             var row = detail.Result.Rows.Cast<DataRow>().Single();
-            Assert.Equal("stopped", row["catch_db.comment"]);
+            Assert.Equal("seen twice", row["comments.comment"]);
             Assert.True(WaitLogged("REQUEST_DETAIL", started) > 0);
             var shown = _form.BeginInvoke(new Action(() => typeof(SearchPanelControl).GetMethod("detailAction", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_panel, new object[] { row })));
             var details = WaitForm<EventViewForm>();
@@ -463,8 +481,11 @@ namespace Tests
             Assert.Equal("A\"1", read.plate);
             Assert.Equal(new DateTime(2026, 3, 4), read.finish_date);
 
-            Search(() => _form.filterPanel.platePanelFilter.Plate = "A123BC77");
-            var row = _app.Ui(() => ((DataTable)Grid.DataSource).Rows.Cast<DataRow>().First(r => r["detectors.name"].ToString() == "Gate 1"));
+            // The export reads fields that the search shows none of: the row with all of them.
+            var table = new DataTable();
+            using (var adapter = new SqlDataAdapter("SELECT * FROM dbo.plate_search WHERE [numbers.text] = 'A123BC77' AND [detectors.name] = 'Gate 1'", "Data Source=127.0.0.1,1433;Initial Catalog=psim;User ID=sa;Password=sa"))
+                adapter.Fill(table);
+            var row = table.Rows[0];
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
             var message = new FotoVideoMessage(row);
             message.Pack(folder, new List<FotoVideoMessageData> { new FotoVideoMessageData { Frame = new byte[] { 1, 2 }, Tag = "extra" } });

@@ -239,28 +239,39 @@ namespace SqlServer
             {
                 throw new NotSupportedException("System procedure " + procId + " is not supported");
             }
-            using (var command = new NpgsqlCommand(sql, _connection))
+            // A cursor that the function returns lives until its transaction ends.
+            using (var transaction = _connection.BeginTransaction())
+            using (var command = new NpgsqlCommand(sql, _connection, transaction))
             {
                 foreach (var parameter in inputs)
                     command.Parameters.Add(parameter.ToNpgsql());
                 Execute(command, answer, 0xFF, parameters.Where(p => p.Output).ToList());
+                transaction.Commit();
             }
             answer.Byte(0x79).Int32(0);
             answer.Done(0xFE, 0, 0);
         }
 
         /// <summary>
-        /// Sends each result set with its DONE token. For a procedure, the columns of its first row
-        /// that name an output parameter come back as that parameter's value instead.
+        /// Sends each result set with its DONE token; a cursor that is returned, with the rows it
+        /// holds. For a procedure, the columns of its first row that name an output parameter come
+        /// back as that parameter's value instead.
         /// </summary>
         private static void Execute(NpgsqlCommand command, TdsWriter answer, byte doneToken, List<Parameter> outputs)
         {
+            var cursors = new List<string>();
             using (var reader = command.ExecuteReader())
             {
                 do
                 {
                     if (reader.FieldCount == 0 || (reader.FieldCount == 1 && reader.GetDataTypeName(0) == "void"))
                         continue;
+                    if (reader.FieldCount == 1 && reader.GetDataTypeName(0) == "refcursor")
+                    {
+                        while (reader.Read())
+                            cursors.Add(reader.GetString(0));
+                        continue;
+                    }
                     var columns = Enumerable.Range(0, reader.FieldCount).Select(i => new Column(reader.GetName(i), reader.GetFieldType(i))).ToArray();
                     if (outputs != null && outputs.Count > 0)
                     {
@@ -289,6 +300,9 @@ namespace SqlServer
                 else if (reader.RecordsAffected >= 0)
                     answer.Done(0xFF, DoneCount | DoneMore, reader.RecordsAffected, 0);
             }
+            foreach (var cursor in cursors)
+                using (var fetch = new NpgsqlCommand("FETCH ALL FROM \"" + cursor.Replace("\"", "\"\"") + "\"", command.Connection, command.Transaction))
+                    Execute(fetch, answer, doneToken, null);
             if (outputs != null)
                 for (int i = 0; i < outputs.Count; i++)
                     answer.ReturnValue(outputs[i], i);

@@ -331,13 +331,20 @@ BEGIN
 END $$;
 
 -- The search of plates (query_type 1) or alarms (2): the detections that the filter keeps; with
--- is_not_alarm, those without an alarm.
-CREATE OR REPLACE FUNCTION dbo.spSearchByFilter(query_type integer, query text, delta integer DEFAULT 0, is_not_alarm integer DEFAULT 0)
-    RETURNS SETOF dbo.plate_search LANGUAGE plpgsql STABLE AS $$
+-- is_not_alarm, those without an alarm. Its rows hold the fields that the query's Select names (all
+-- of them when it names none), so they come in a cursor.
+DROP FUNCTION IF EXISTS dbo.spSearchByFilter(integer, text, integer, integer);
+CREATE FUNCTION dbo.spSearchByFilter(query_type integer, query text, delta integer DEFAULT 0, is_not_alarm integer DEFAULT 0)
+    RETURNS refcursor LANGUAGE plpgsql AS $$
+DECLARE
+    result refcursor;
+    fields text := (SELECT string_agg(quote_ident(name::text), ', ') FROM unnest(xpath('/ROOT/Select/Fld/@Name',
+        xmlparse(document regexp_replace(query, '^\s*<\?xml[^>]*\?>', '')))) AS name);
 BEGIN
-    RETURN QUERY EXECUTE 'SELECT * FROM dbo.plate_search WHERE ' || dbo.filter_sql(query)
+    OPEN result FOR EXECUTE 'SELECT ' || coalesce(fields, '*') || ' FROM dbo.plate_search WHERE ' || dbo.filter_sql(query)
         || CASE WHEN query_type = 2 THEN ' AND "detection_events.id" IS NOT NULL' ELSE '' END
         || CASE WHEN is_not_alarm <> 0 THEN ' AND "detection_events.id" IS NULL' ELSE '' END;
+    RETURN result;
 END $$;
 
 -- The contacts of the plates that the filter keeps: the other plates seen by the same detector within

@@ -46,6 +46,8 @@ namespace VehiclePlateSearch
             eventsPage.Controls.Add(eventFilterPanel);
             tabs.TabPages.Add(platesPage);
             tabs.TabPages.Add(eventsPage);
+            // Mono shows a tab page that comes back without its scroll range: it is laid out again.
+            tabs.SelectedIndexChanged += (s, e) => tabs.SelectedTab.PerformLayout();
             var buttons = new Panel { Dock = DockStyle.Bottom, Height = 30 };
             buttons.Controls.AddRange(new Control[] { resetButton, printButton, searchButton });
             var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 320 };

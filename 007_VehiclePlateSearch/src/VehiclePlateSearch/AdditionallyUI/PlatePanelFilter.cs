@@ -324,18 +324,18 @@ namespace VehiclePlateSearch.AdditionallyUI
       // 
       this.groupBox.Controls.Add(this.chNotAlarm);
       this.groupBox.Controls.Add(this.numericUpDownMinCount);
-      this.groupBox.Controls.Add(this.numericUpDownDelta);
       this.groupBox.Controls.Add(this.label4);
+      this.groupBox.Controls.Add(this.numericUpDownDelta);
       this.groupBox.Controls.Add(this.label3);
-      this.groupBox.Controls.Add(this.label2);
       this.groupBox.Controls.Add(this.comboBoxTypeReport);
+      this.groupBox.Controls.Add(this.label2);
       this.groupBox.Controls.Add(this.cbFuzzySize);
       this.groupBox.Controls.Add(this.chFuzzySearch);
       this.groupBox.Controls.Add(this.chFilterIgnoreSpace);
       this.groupBox.Controls.Add(this.chFindPattern);
       this.groupBox.Controls.Add(this.chFilterEmpty);
-      this.groupBox.Controls.Add(this.label1);
       this.groupBox.Controls.Add(this.comboOperation);
+      this.groupBox.Controls.Add(this.label1);
       this.groupBox.Controls.Add(this.textBox);
       resources.ApplyResources(this.groupBox, "groupBox");
       this.groupBox.Name = "groupBox";

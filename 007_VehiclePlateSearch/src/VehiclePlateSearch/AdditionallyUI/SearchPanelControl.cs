@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using VehiclePlateSearch.DBEngine;
 using VehiclePlateSearch.Misc;
@@ -685,6 +687,14 @@ namespace VehiclePlateSearch.AdditionallyUI
             // Contacts use generated columns. Every other query type builds its columns by hand
             // below.
             _dataGrid.AutoGenerateColumns = queryType == QueryType.CONTACTS;
+            // Mono paints from the first shown column of a scrolled grid, which it keeps after the
+            // columns are gone: the grid is scrolled back to its start, as Mono's scroll bar does it.
+            if (_dataGrid.HorizontalScrollingOffset != 0)
+                foreach (HScrollBar bar in _dataGrid.Controls.OfType<HScrollBar>())
+                {
+                    bar.Value = 0;
+                    typeof(DataGridView).GetMethod("OnHScrollBarScroll", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(_dataGrid, new object[] { bar, new ScrollEventArgs(ScrollEventType.First, 0) });
+                }
             _dataGrid.Columns.Clear();
             _dataGrid.DataSource = table;
 

@@ -73,8 +73,8 @@ namespace VehiclePlateSearch.UI
             this.filterGroupBox.Controls.Add(this.checkListDetector);
             this.filterGroupBox.Controls.Add(this.datePanelFilter);
             this.filterGroupBox.Controls.Add(this.speedPanelFilter);
-            this.filterGroupBox.Controls.Add(this.label1);
             this.filterGroupBox.Controls.Add(this.cmbBoxDirection);
+            this.filterGroupBox.Controls.Add(this.label1);
             resources.ApplyResources(this.filterGroupBox, "filterGroupBox");
             this.filterGroupBox.Name = "filterGroupBox";
             this.filterGroupBox.TabStop = false;
