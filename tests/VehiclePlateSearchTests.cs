@@ -75,6 +75,7 @@ namespace Tests
     [Collection("PlateSearch")]
     public class VehiclePlateSearchTests
     {
+        private const string Psim = "Data Source=127.0.0.1,1433;Initial Catalog=psim;User ID=sa;Password=sa";
         private readonly PlateSearchFixture _app;
         private readonly Form1 _form;
         private readonly SearchPanelControl _panel;
@@ -131,7 +132,7 @@ namespace Tests
 
         private static int Logged(string action, DateTime since)
         {
-            using (var connection = new SqlConnection("Data Source=127.0.0.1,1433;Initial Catalog=psim;User ID=sa;Password=sa"))
+            using (var connection = new SqlConnection(Psim))
             using (var command = new SqlCommand("SELECT count(*) FROM dbo.user_actions WHERE action = @a AND action_time >= @t AND user_name = 'operator'", connection))
             {
                 connection.Open();
@@ -295,7 +296,7 @@ namespace Tests
                 server.OutputDataReceived += (s, e) => { lock (served) served.Add(e.Data); };
                 server.BeginOutputReadLine();
                 Assert.NotNull(Poll.Until(() => { lock (served) return served.FirstOrDefault(); }));
-                var second = new ConnectionHolder("second", "Data Source=127.0.0.1,1433;Initial Catalog=psim;User ID=sa;Password=sa", "127.0.0.1", 10005);
+                var second = new ConnectionHolder("second", Psim, "127.0.0.1", 10005);
                 _app.Ui(() => { _panel.Attach(second); FilterDetailQuery.Handle[second.Key] = second; second.Checked = true; });
                 try
                 {
@@ -483,7 +484,7 @@ namespace Tests
 
             // The export reads fields that the search shows none of: the row with all of them.
             var table = new DataTable();
-            using (var adapter = new SqlDataAdapter("SELECT * FROM dbo.plate_search WHERE [numbers.text] = 'A123BC77' AND [detectors.name] = 'Gate 1'", "Data Source=127.0.0.1,1433;Initial Catalog=psim;User ID=sa;Password=sa"))
+            using (var adapter = new SqlDataAdapter("SELECT * FROM dbo.plate_search WHERE [numbers.text] = 'A123BC77' AND [detectors.name] = 'Gate 1'", Psim))
                 adapter.Fill(table);
             var row = table.Rows[0];
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;

@@ -284,6 +284,10 @@ LEFT JOIN dbo.ext_dbs x ON x.db_id = e.db_id
 LEFT JOIN dbo.users op ON op.user_id = e.operator_id
 LEFT JOIN dbo.users mo ON mo.user_id = e.marked_operator_id;
 
+-- A search's query XML as a document, without its XML declaration (which names UTF-16).
+CREATE OR REPLACE FUNCTION dbo.query_doc(query text) RETURNS xml
+    LANGUAGE sql IMMUTABLE AS $$ SELECT xmlparse(document regexp_replace(query, '^\s*<\?xml[^>]*\?>', '')) $$;
+
 -- The WHERE clause of a search's query XML (<ROOT><Filter Fld Oper><Cond Val/></Filter></ROOT>): the
 -- Conds of a Filter joined by its Oper (OR when it has none), the Filters joined by AND. A Val is a
 -- condition (=N'A1', LIKE '%1%', BETWEEN x AND y, IS NULL) or a bare value, which is compared for
@@ -292,7 +296,7 @@ LEFT JOIN dbo.users mo ON mo.user_id = e.marked_operator_id;
 CREATE OR REPLACE FUNCTION dbo.filter_sql(query text) RETURNS text
     LANGUAGE plpgsql IMMUTABLE AS $$
 DECLARE
-    doc xml := xmlparse(document regexp_replace(query, '^\s*<\?xml[^>]*\?>', ''));
+    doc xml := dbo.query_doc(query);
     filter xml;
     val xml;
     conds text[];
@@ -338,8 +342,7 @@ CREATE FUNCTION dbo.spSearchByFilter(query_type integer, query text, delta integ
     RETURNS refcursor LANGUAGE plpgsql AS $$
 DECLARE
     result refcursor;
-    fields text := (SELECT string_agg(quote_ident(name::text), ', ') FROM unnest(xpath('/ROOT/Select/Fld/@Name',
-        xmlparse(document regexp_replace(query, '^\s*<\?xml[^>]*\?>', '')))) AS name);
+    fields text := (SELECT string_agg(quote_ident(name::text), ', ') FROM unnest(xpath('/ROOT/Select/Fld/@Name', dbo.query_doc(query))) AS name);
 BEGIN
     OPEN result FOR EXECUTE 'SELECT ' || coalesce(fields, '*') || ' FROM dbo.plate_search WHERE ' || dbo.filter_sql(query)
         || CASE WHEN query_type = 2 THEN ' AND "detection_events.id" IS NOT NULL' ELSE '' END
