@@ -205,20 +205,27 @@ namespace Tests
                 service.Create(LprdbFixture.Rest + local + "/create", row("R003RR77")).Wait();
                 service.Delete(remoteRest + other + "/delete", "Petrov", new[] { "R003RR77" }, "other").Wait();
 
-                _core.Send("LPRDB_REPLICATOR|30|SETUP|name<Replicator>,local_guid<" + local + ">,LPRDB.id.count<1>,LPRDB.id.0<remote>,LPRDB.guid.0<" + other + ">,LPRDB.ip.0<127.0.0.1:10004>,LPRDB.use.0<1>");
-                DbRow[] rows = null;
-                var deadline = DateTime.Now.AddSeconds(30);
-                while (DateTime.Now < deadline)
+                // A server before it, marked unused: its rows stay out until a SETUP puts it in use.
+                string unused = Guid.NewGuid().ToString("D");
+                service.Create(remoteRest + unused + "/create", row("U001RR77")).Wait();
+                Func<int, string> setup = use => "LPRDB_REPLICATOR|30|SETUP|name<Replicator>,local_guid<" + local + ">,LPRDB.id.count<2>,LPRDB.id.0<unused>,LPRDB.guid.0<" + unused + ">,LPRDB.ip.0<127.0.0.1:10004>,LPRDB.use.0<" + use + ">,LPRDB.id.1<remote>,LPRDB.guid.1<" + other + ">,LPRDB.ip.1<127.0.0.1:10004>,LPRDB.use.1<1>";
+                Func<Func<DbRow[], bool>, DbRow[]> waitFor = done =>
                 {
-                    rows = service.Get(LprdbFixture.Rest + local + "/list?compressed=0").Result.rows;
-                    if (rows.Any(r => r.plate == "R001RR77") && rows.Any(r => r.plate == "R003RR77" && r.deleted))
-                        break;
-                    Thread.Sleep(500);
-                }
-                _core.Send("LPRDB_REPLICATOR|30|DELETE|");
+                    DbRow[] found = null;
+                    var deadline = DateTime.Now.AddSeconds(30);
+                    while (DateTime.Now < deadline && !done(found = service.Get(LprdbFixture.Rest + local + "/list?compressed=0").Result.rows))
+                        Thread.Sleep(500);
+                    return found;
+                };
+                _core.Send(setup(0));
+                var rows = waitFor(found => found.Any(r => r.plate == "R001RR77") && found.Any(r => r.plate == "R003RR77" && r.deleted));
                 Assert.Contains(rows, r => r.plate == "R001RR77" && !r.deleted);
                 Assert.Equal("from the other server", rows.Single(r => r.plate == "R002RR77").comment);
                 Assert.True(rows.Single(r => r.plate == "R003RR77").deleted);
+                Assert.DoesNotContain(rows, r => r.plate == "U001RR77");
+                _core.Send(setup(1));
+                Assert.Contains(waitFor(found => found.Any(r => r.plate == "U001RR77")), r => r.plate == "U001RR77");
+                _core.Send("LPRDB_REPLICATOR|30|DELETE|");
 
                 // After DELETE no pass (one each 10 s) brings a new row across.
                 Thread.Sleep(2000);

@@ -168,7 +168,7 @@ namespace Lprdb.ImplementClient
 
             DateTime startedCommon = DateTime.UtcNow;
 
-            foreach (var lprdb in LprDbs)
+            foreach (var lprdb in LprDbs.Where(o => o.Use))
             {
 
                 var errorInfoMore = false;
