@@ -279,6 +279,8 @@ namespace Tests
             });
             var contacts = _app.Ui(() => ((DataTable)Grid.DataSource).Rows.Cast<DataRow>().ToDictionary(r => r["numbers_text"].ToString(), r => (int)r["count"]));
             Assert.Equal(new Dictionary<string, int> { { "B456OP99", 1 }, { "M777MM50", 1 } }, contacts);
+            // Each row's frame and plate image come before its plate and count.
+            Assert.Equal(new[] { "frame_image", "plate_image", "numbers_text", "count" }, _app.Ui(() => Grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.Name).ToArray()));
             _app.Ui(() => Find<ComboBox>(plate, "comboBoxTypeReport").SelectedIndex = 0);
 
             Assert.Equal(new[] { "A123BC77", "A123BC77", "M777MM50" }, Search(() => _form.tabs.SelectedTab = _form.eventsPage).OrderBy(p => p));

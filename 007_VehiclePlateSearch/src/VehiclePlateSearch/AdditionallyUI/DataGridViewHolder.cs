@@ -55,7 +55,8 @@ namespace VehiclePlateSearch.AdditionallyUI
         // here). Mono also paints header cells (column -1) and cells of columns being removed.
         if (dgv != null && e.ColumnIndex >= 0 && e.ColumnIndex < dgv.Columns.Count && dgv.Columns[e.ColumnIndex] is DataGridViewTextBoxColumn)
         {
-          e.PaintBackground(e.CellBounds, true);
+          // The parts that PaintBackground(bounds, true) paints on .NET; Mono's leaves out the selection colour.
+          e.Paint(e.CellBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | DataGridViewPaintParts.SelectionBackground);
           if (e.FormattedValue != null)
           {
             // Direction is decided per cell from its own text, so mixed-script rows are each drawn

@@ -704,6 +704,10 @@ namespace VehiclePlateSearch.AdditionallyUI
                 {
                     // The list order is also the display order, with frame_image first.
                     List<string> visible = new List<string> { "frame_image", "plate_image", "numbers_text", "count" };
+                    // Mono generates no column for byte[] data: each image column is added in its place.
+                    foreach (DataColumn col in table.Columns)
+                        if (col.DataType == typeof(byte[]) && !_dataGrid.Columns.Contains(col.ColumnName))
+                            _dataGrid.Columns.Insert(visible.IndexOf(col.ColumnName), new DataGridViewImageColumn { Name = col.ColumnName, DataPropertyName = col.ColumnName });
 
                     foreach (DataGridViewColumn col in _dataGrid.Columns)
                     {
