@@ -209,16 +209,10 @@ namespace Tests
                 string unused = Guid.NewGuid().ToString("D");
                 service.Create(remoteRest + unused + "/create", row("U001RR77")).Wait();
                 Func<int, string> setup = use => "LPRDB_REPLICATOR|30|SETUP|name<Replicator>,local_guid<" + local + ">,LPRDB.id.count<2>,LPRDB.id.0<unused>,LPRDB.guid.0<" + unused + ">,LPRDB.ip.0<127.0.0.1:10004>,LPRDB.use.0<" + use + ">,LPRDB.id.1<remote>,LPRDB.guid.1<" + other + ">,LPRDB.ip.1<127.0.0.1:10004>,LPRDB.use.1<1>";
-                Func<Func<DbRow[], bool>, DbRow[]> waitFor = done =>
-                {
-                    DbRow[] found = null;
-                    var deadline = DateTime.Now.AddSeconds(30);
-                    while (DateTime.Now < deadline && !done(found = service.Get(LprdbFixture.Rest + local + "/list?compressed=0").Result.rows))
-                        Thread.Sleep(500);
-                    return found;
-                };
+                Func<DbRow[]> list = () => service.Get(LprdbFixture.Rest + local + "/list?compressed=0").Result.rows;
+                Func<Func<DbRow[], bool>, DbRow[]> waitFor = done => Poll.Until(() => { var found = list(); return done(found) ? found : null; }, 30) ?? list();
                 _core.Send(setup(0));
-                var rows = waitFor(found => found.Any(r => r.plate == "R001RR77") && found.Any(r => r.plate == "R003RR77" && r.deleted));
+                var rows = waitFor(found => found.Any(r => r.plate == "R001RR77") && found.Any(r => r.plate == "R002RR77" && r.comment != null) && found.Any(r => r.plate == "R003RR77" && r.deleted));
                 Assert.Contains(rows, r => r.plate == "R001RR77" && !r.deleted);
                 Assert.Equal("from the other server", rows.Single(r => r.plate == "R002RR77").comment);
                 Assert.True(rows.Single(r => r.plate == "R003RR77").deleted);
@@ -231,7 +225,7 @@ namespace Tests
                 Thread.Sleep(2000);
                 service.Create(remoteRest + other + "/create", row("R004RR77")).Wait();
                 Thread.Sleep(12000);
-                Assert.DoesNotContain(service.Get(LprdbFixture.Rest + local + "/list?compressed=0").Result.rows, r => r.plate == "R004RR77");
+                Assert.DoesNotContain(list(), r => r.plate == "R004RR77");
             }
         }
     }
