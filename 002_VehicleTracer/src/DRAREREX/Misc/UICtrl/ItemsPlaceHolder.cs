@@ -161,6 +161,8 @@ namespace DRAREREX.Misc.UICtrl
             {
                 foreach (var item in m_lstItems)
                 {
+                    if (item == null)
+                        continue;
                     Controls.Remove(item);
                     // Detach before Dispose so the disposed tile keeps no handler pointing back at
                     // this panel.
