@@ -204,7 +204,8 @@ namespace VehicleTracer.GUI
             msg.SetParam("base_id", e.Data.Id);
             msg.SetParam("message", Resource1.ExternalDbDisconnected);
             IErrorRecord record = msg.CreateDBError(client);
-            client.Errors.Add(record);                
+            if (client.Errors != null && record != null)
+                client.Errors.Add(record);                
         }
     }
         
@@ -260,6 +261,8 @@ namespace VehicleTracer.GUI
                 prevAlarms[msg.SourceGuid]++;
             }
             prevAlarms[msg.SourceGuid] *= 2;
+            if (prevAlarms[msg.SourceGuid] == 0)
+                prevAlarms.Remove(msg.SourceGuid);
         
 
         }
