@@ -36,6 +36,8 @@ namespace VehicleTracer.GUI
             _tracerManager.OnMessageDeleted -= onDeleteMessage;
             _tracerManager.EventManager.OnChangeEvent -= onMessageChanged;
           }
+          else
+            _filter = null;
           _tracerManager = value;
           if (_tracerManager != null)
           {
@@ -109,6 +111,7 @@ namespace VehicleTracer.GUI
                     _filter.OnFilterMessage -= onMessage;
                     _filter.OnFilterMessageList -= onMessageList;
                     Clear();
+                    changed(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
                 }
                 _filter = value;
                 if (_filter != null && _tracerManager != null)
