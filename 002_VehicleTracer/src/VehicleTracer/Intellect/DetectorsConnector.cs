@@ -248,7 +248,12 @@ namespace VehicleTracer.Intellect
 
             // Sends go out in parallel, so a single slow detector does not delay pings to the
             // others.
-            Parallel.ForEach(_connectors, pair=>
+            List<KeyValuePair<DRAREREX.IIDK.IIntellectConnector, IDetector>> snapshot;
+            lock(_connectors)
+            {
+                snapshot = new List<KeyValuePair<DRAREREX.IIDK.IIntellectConnector, IDetector>>(_connectors);
+            }
+            Parallel.ForEach(snapshot, pair=>
             {
                 try
                 {
