@@ -227,6 +227,10 @@ namespace AreaSelector.GUI
             {
                 _jsonParams.Clear();
             }
+            else
+            {
+                _jsonParams = new Dictionary<string, ZoneParams>();
+            }
 
             // Grid row i is read as the settings of Figures[i]. The columns are 0 zone, 1
             // direction, 2 ruler, 3 width and 4 height, in the order the Designer adds them.
@@ -243,11 +247,16 @@ namespace AreaSelector.GUI
         }
 
         /// <summary>
-        /// The stored entries are always rebuilt from the grid before serializing. An example of
+        /// If the settings tab is not open, the grid is first filled from the stored entries. The
+        /// stored entries are then rebuilt from the grid before serializing. An example of
         /// one entry is {"id":…,"direction":"both","ruler":"","width":"","height":""}.
         /// </summary>
         public string getJson()
         {
+            if (!_needSaveZoneParams)
+            {
+                fillPageSettings();
+            }
             saveJson();
             JavaScriptSerializer serializer = new JavaScriptSerializer();
             return serializer.Serialize(_jsonParams);
