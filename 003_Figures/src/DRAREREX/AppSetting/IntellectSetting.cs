@@ -32,8 +32,8 @@ namespace DRAREREX.AppSetting
 
     public IntellectSetting()
     {
-      // ConfigFile is never empty, so this branch always runs.
-      if (!string.IsNullOrEmpty(IntellectRoot.ConfigFile))
+      // With no product.config found the settings stay empty.
+      if (!string.IsNullOrEmpty(IntellectRoot.Root))
       {
         IAppSettingConfig currentSetting = Helpers.GetCurrentSetting(IntellectRoot.ConfigFile);
         if (currentSetting == null)
@@ -43,7 +43,8 @@ namespace DRAREREX.AppSetting
           throw new Exception("Something wrong with product.config");
         }
 
-        // A section with no <add> elements leaves item null and throws here.
+        // A section with no <add> elements leaves item null and adds no keys.
+        if (currentSetting.item != null)
         foreach (IAppConfigItem item in currentSetting.item)
         {
           // A repeated key keeps the last value; a null key throws.
@@ -150,7 +151,8 @@ namespace DRAREREX.AppSetting
       get
       {
         // 0x400 is SUBLANG_DEFAULT << 10 over the language ID; e.g. LCID 0x19 becomes 0x419.
-        return LCID | 0x400;
+        int lcid = LCID;
+        return (lcid & 0xFC00) == 0 ? lcid | 0x400 : lcid;
       }
     }
 

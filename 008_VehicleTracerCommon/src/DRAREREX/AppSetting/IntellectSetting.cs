@@ -46,9 +46,9 @@ namespace DRAREREX.AppSetting
 		public int LCID => IntellectCultureInfo.LCID;
 
 		/// <summary>
-		/// Example: LCID 0x19 gives 0x419, and LCID 0x409 stays 0x409.
+		/// Example: LCID 0x19 gives 0x419, and LCID 0x409 or 0x809 stays as it is.
 		/// </summary>
-		public int LCIDForThread => LCID | 0x400;
+		public int LCIDForThread => (LCID & 0xFC00) == 0 ? LCID | 0x400 : LCID;
 
 		public IntellectSetting()
 		{
@@ -61,7 +61,7 @@ namespace DRAREREX.AppSetting
 			{
 				throw new System.Exception("Something wrong with product.config");
 			}
-			IAppConfigItem[] item = currentSetting.item;
+			IAppConfigItem[] item = currentSetting.item ?? new IAppConfigItem[0];
 			foreach (IAppConfigItem iAppConfigItem in item)
 			{
 				// When a key appears more than once, the later entry wins.
