@@ -95,6 +95,10 @@ namespace Figures.GUI
 		/// </summary>
 		private void changeKey<T1, T2>(Dictionary<T1, T2> dic, T1 oldKey, T1 newKey)
 		{
+			if (dic.Comparer.Equals(oldKey, newKey))
+			{
+				return;
+			}
 			dic.Remove(newKey);
 			if (dic.ContainsKey(oldKey))
 			{
@@ -138,7 +142,7 @@ namespace Figures.GUI
 		{
 			T selectedType = this.selectedType;
 			NeedFigureArgs args = new NeedFigureArgs();
-			bool found = _cells.ContainsKey(selectedType);
+			bool found = _cells.ContainsKey(selectedType) && _cells[selectedType].IsSelected;
 			if (found)
 			{
 				IFigure oldFigure;
