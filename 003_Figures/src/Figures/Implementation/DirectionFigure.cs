@@ -21,8 +21,9 @@ namespace Figures.Implementation
             float d = 0.02f;
             float dx = l * (float)System.Math.Sqrt(3);
             float dy = d;
-            // Unit direction of the shaft; a zero-length shaft divides by zero here.
-            Vertex dir = (end - start) / (end - start).Length;
+            // Unit direction of the shaft; a zero-length shaft has no direction and uses a zero vector.
+            var len = (end - start).Length;
+            Vertex dir = len == 0 ? new Vertex(0, 0) : (end - start) / len;
             // Perpendicular to the shaft, used to spread the two barbs by a fixed half-width d on
             // each side.
             Vertex dirn = new Vertex(-dir.Y, dir.X);
