@@ -71,11 +71,11 @@ namespace Figures.Implementation
 
         public override bool EndChange(bool accept)
         {
-            base.EndChange(accept);
+            bool result = base.EndChange(accept);
             // After any drag the two stored vertices are re-sorted into min and max corners, since
             // a drag may cross them over.
             correct();
-            return true;
+            return result;
         }
 
         /// <summary>
