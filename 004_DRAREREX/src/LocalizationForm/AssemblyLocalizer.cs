@@ -81,13 +81,22 @@ namespace DRAREREX.LocalizationForm
         /// </summary>
         public ResourceManager GetResourceManager(Type resourceType, CultureInfo culture)
         {
-            ResourceManager resource = getResource(LoadAssembly(culture),
+            Assembly satellite = null;
+            try
+            {
+                satellite = LoadAssembly(culture);
+            }
+            catch (IOException)
+            {
+            }
+
+            ResourceManager resource = satellite == null ? null : getResource(satellite,
                 string.Format("{0}.{1}", resourceType.FullName, culture.Name));
 
-            // LoadAssembly runs again here; if the satellite file is missing, the first call has
-            // already thrown and this fallback is never reached.
-            if (resource == null)
-                resource = getResource(LoadAssembly(culture), string.Format("{0}.{1}",
+            // When the satellite file is missing, both satellite lookups are skipped and the
+            // neutral resources are used.
+            if (resource == null && satellite != null)
+                resource = getResource(satellite, string.Format("{0}.{1}",
                     resourceType.FullName + "." + resourceType.FullName, culture.Name));
             
             if (resource == null)
