@@ -103,8 +103,10 @@ namespace DRAREREX.Misc
             DbConnectionStringBuilder cs = new DbConnectionStringBuilder();
             cs.ConnectionString = connectionString;
 
-            // Throws ArgumentException for a missing keyword instead of returning null.
-            return cs[keyword];
+            // A missing keyword leaves value as null.
+            object value;
+            cs.TryGetValue(keyword, out value);
+            return value;
         }
 
         /// <summary>
