@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace DRAREREX.Misc
 {
     /// <summary>
-    /// Thread-safe add and remove of listeners; enumeration returns the live list with no lock.
+    /// Thread-safe add and remove of listeners; enumeration returns a snapshot taken under the lock.
     /// </summary>
     public class DRAREREXNotification<T> : IEnumerable<T>
     {
@@ -24,14 +24,15 @@ namespace DRAREREX.Misc
         #region IEnumerator
         public IEnumerator<T> GetEnumerator()
         {
-            // Advise or Unadvise during a foreach makes the enumerator throw
-            // InvalidOperationException.
-            return m_ListNotification.GetEnumerator();
+            // Advise or Unadvise during a foreach does not affect the snapshot
+            // being enumerated.
+            lock (m_ListNotification)
+                return new List<T>(m_ListNotification).GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return m_ListNotification.GetEnumerator();
+            return GetEnumerator();
         }
         #endregion
     }
