@@ -63,8 +63,8 @@ using System.Text.RegularExpressions;
             close();
         }
         /// <summary>
-        /// Stops both the FTP worker and the socket side; Dispose and the finalizer only run
-        /// close().
+        /// Stops both the FTP worker and the socket side; Dispose runs this too, the finalizer
+        /// only runs close().
         /// </summary>
         public void Destroy()
         {
@@ -204,7 +204,7 @@ using System.Text.RegularExpressions;
         {
             if (a == true)
             {
-                close();
+                Destroy();
             }
         }
         public void Dispose()
