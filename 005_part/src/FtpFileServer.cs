@@ -192,7 +192,20 @@ using System.Threading;
 
                 // One server folder per day, with zero-padded year/month/day.
                 string directoryName = String.Format("{0:yyyy}/{0:MM}/{0:dd}", dt);
-                getFileNamesFromDirectory(directoryName, fileNames);
+                try
+                {
+                    getFileNamesFromDirectory(directoryName, fileNames);
+                }
+                catch (WebException e)
+                {
+                    // A day with no folder on the server has no files; other failures still abort the pass.
+                    FtpWebResponse errResponse = e.Response as FtpWebResponse;
+                    if (null == errResponse || errResponse.StatusCode != FtpStatusCode.ActionNotTakenFileUnavailable)
+                    {
+                        throw;
+                    }
+                    fileNames.Clear();
+                }
 
                 List<string> retList = getFullPathToFile(fileNames, dt, listIntervals);
                 listOfFileName.AddRange(retList);
