@@ -24,7 +24,10 @@ namespace DBConnectionMngr
       try
       {
         openConnection();
-        return fillFrReader(_cmd.ExecuteReader());
+        using (var reader = _cmd.ExecuteReader())
+        {
+          return fillFrReader(reader);
+        }
       }
       catch (System.Exception e)
       {
@@ -58,8 +61,10 @@ namespace DBConnectionMngr
     public async Task<DataSet> AsyncExecute()
     {
       openConnection();
-      var reader = await _cmd.ExecuteReaderAsync();
-      return fillFrReader(reader);
+      using (var reader = await _cmd.ExecuteReaderAsync())
+      {
+        return fillFrReader(reader);
+      }
     }
 
     public async Task<int> AsyncExecuteNonResult()
