@@ -301,7 +301,7 @@ namespace DRAREREX.Framework.Utility.Logging
       if (!string.IsNullOrEmpty(m_ConfigFile) && File.Exists(m_ConfigFile))
       {
         // The file is watched, so later edits reconfigure logging at runtime.
-        XmlConfigurator.ConfigureAndWatch(new FileInfo(m_ConfigFile));
+        XmlConfigurator.ConfigureAndWatch(m_logger.Logger.Repository, new FileInfo(m_ConfigFile));
       }
     }
     #endregion
