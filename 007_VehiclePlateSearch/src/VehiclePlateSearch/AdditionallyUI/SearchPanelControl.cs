@@ -120,11 +120,13 @@ namespace VehiclePlateSearch.AdditionallyUI
             {
                 onSearch(true);
 
-                ResultQueryData resultData = await _query.Query(_lastArgs.Page, _lastArgs.MaxPage, false, _isDesc);
-                int total = resultData.TotalCount;
+                ResultQueryData resultData = null;
+                int total = 0;
 
                 try
                 {
+                    resultData = await _query.Query(_lastArgs.Page, _lastArgs.MaxPage, false, _isDesc);
+                    total = resultData.TotalCount;
                     DataSet ds = new DataSet();
                     
                     // A fresh DataSet is built for each page. The grid is rebound to its result
@@ -151,7 +153,7 @@ namespace VehiclePlateSearch.AdditionallyUI
                 HeaderText = Resource1.ServerSearchComplete;
                 // When the query returned any error rows, the error text is shown instead of the
                 // count.
-                InfoText = (resultData.Error != null && resultData.Error.Rows.Count > 0) ? Resource1.Error : string.Format(Resource1.FormSearchResult, total);
+                InfoText = (resultData == null || (resultData.Error != null && resultData.Error.Rows.Count > 0)) ? Resource1.Error : string.Format(Resource1.FormSearchResult, total);
                 onSearch(false);
 
                 await _query.InsertLog(_userName, "");
@@ -1192,7 +1194,7 @@ namespace VehiclePlateSearch.AdditionallyUI
             _fields = fields;
             if (_query != null)
             {
-                _query.Query(false, false, false);
+                pagingCtrl1.QueryFirstPage();
             }
             
         }
