@@ -189,7 +189,7 @@ namespace VehiclePlateSearch.DBEngine
             // two servers give 7.
             if (QueryType == QueryType.CONTACTS)
             {
-                var rs = tables.Select(o => o)
+                var rs = tables.Where(o => o != null)
                     .SelectMany(table => EntitySerializer.ToContactRows(table))
                     .GroupBy(o => o.numbers_text).Select(g => new ContactRow
                     {
@@ -206,9 +206,8 @@ namespace VehiclePlateSearch.DBEngine
             }
             else
             {
-                // Plain results are appended; a null table from a failed server would throw inside
-                // Merge.
-                foreach (var table in tables)
+                // Plain results are appended; a null table from a failed server is skipped.
+                foreach (var table in tables.Where(t => t != null))
                 {
                     ResultTable.Merge(table, true, MissingSchemaAction.Add);
                 }
