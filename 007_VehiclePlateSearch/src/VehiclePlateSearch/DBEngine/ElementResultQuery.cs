@@ -141,8 +141,7 @@ namespace VehiclePlateSearch.DBEngine
                 var fromRecord = IndexLow;
                 var toRecord = IndexHigh;
                 var urls = new HashSet<string>();
-                // CSV export collects no URLs; the image lookups below then need those keys to
-                // exist.
+                // CSV export collects no URLs and skips the image lookups below.
                 if(!toCsv)
                 {
                     // DefaultView is read so rows follow the view's sort order.
@@ -167,8 +166,11 @@ namespace VehiclePlateSearch.DBEngine
                     row["frame_id"] = _commonTable.DefaultView[i].Row["frame_id"];
                     row["tags"] = _commonTable.DefaultView[i].Row["tags"];
 
-                    row["frame_image"] = images[_commonTable.DefaultView[i].Row["frame_url"].ToString()];
-                    row["plate_image"] = images[_commonTable.DefaultView[i].Row["plate_url"].ToString()];
+                    if (!toCsv)
+                    {
+                        row["frame_image"] = images[_commonTable.DefaultView[i].Row["frame_url"].ToString()];
+                        row["plate_image"] = images[_commonTable.DefaultView[i].Row["plate_url"].ToString()];
+                    }
 
 
                     result.Rows.Add(row);
