@@ -66,7 +66,7 @@ namespace VehiclePlateSearch
 
         private static void Repository(IAppender appr)
         {           
-            ILoggerRepository rep = LogManager.CreateRepository(appr.Name);
+            ILoggerRepository rep = LogManager.CreateRepository(appr.Name ?? appr.GetType().Name);
             log_instance = LogManager.GetLogger(Assembly.GetExecutingAssembly(), "PlateSearch");
             BasicConfigurator.Configure(rep, appr);
         }
