@@ -73,17 +73,26 @@ namespace VehiclePlateSearch.Misc
                 _connectionString = DRAREREX.Misc.DRAREREXConnectionStringUtils.Timeout(_connectionString, DatabaseSettings.Instance.Timeout);
                 int UseRestIP = 0;
                 // Reads the switch under the WOW6432Node view. If the value is absent, "0" is
-                // written. A stored value is cast to string, and only 1 enables the switch.
+                // written. A stored value is read as its text, and only 1 enables the switch.
                 object regValue = Registry.GetValue("HKEY_LOCAL_MACHINE\\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\")  + @"\URMLPR",  "VehiclePlateSearch.UseRestIp", null);
                 if (regValue == null)
                 {
-                    Registry.SetValue("HKEY_LOCAL_MACHINE\\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\")  + @"\URMLPR",  "VehiclePlateSearch.UseRestIp", "0");
+                    try
+                    {
+                        Registry.SetValue("HKEY_LOCAL_MACHINE\\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\")  + @"\URMLPR",  "VehiclePlateSearch.UseRestIp", "0");
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
+                    catch (System.Security.SecurityException)
+                    {
+                    }
                 }
                 else
                 {
-                    int.TryParse((string)regValue, out UseRestIP);
+                    int.TryParse(Convert.ToString(regValue), out UseRestIP);
                 }
-                 if (UseRestIP == 1) {
+                 if (UseRestIP == 1 && !string.IsNullOrEmpty(RestIp)) {
                      var dataSourceConn = ((string)DRAREREX.Misc.DRAREREXConnectionStringUtils.GetValue(_connectionString, "Data Source"));
                      var slashIndex = dataSourceConn.IndexOf(@"\");
                      // Only the host is swapped. "dbhost\inst" with RestIp "resthost" becomes
