@@ -46,9 +46,7 @@ namespace VehiclePlateSearch.Misc.DbConvertor
             {
                 _items.Clear();
             }
-            // The live list is passed to handlers outside the lock, so a handler may see it change
-            // while a query runs.
-            CSU.Call(this, OnUpdateItems, _items);
+            CSU.Call(this, OnUpdateItems, Items);
         }
 
         public void QueryData(IConnection dbConnection)
@@ -94,7 +92,7 @@ namespace VehiclePlateSearch.Misc.DbConvertor
                     }
                 }
 
-                CSU.Call(this, OnUpdateItems, _items);
+                CSU.Call(this, OnUpdateItems, Items);
             }
             catch (Exception ex)
             {
