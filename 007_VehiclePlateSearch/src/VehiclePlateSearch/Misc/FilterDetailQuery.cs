@@ -179,6 +179,7 @@ namespace VehiclePlateSearch.Misc
             // full re-read of every list.
             set
             {
+                lock (_dictionaryBaseObjectLst)
                 lock (_dicConnection)
                 {
                     if (value == null)
