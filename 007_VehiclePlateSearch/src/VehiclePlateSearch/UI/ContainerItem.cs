@@ -85,7 +85,8 @@ namespace VehiclePlateSearch.UI
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Based on Text only, so items that Equals treats as equal share a hash.
+            return Text.GetHashCode();
         }
     }
 }
