@@ -52,7 +52,7 @@ namespace DRAREREX.AppSetting
 
 		public IntellectSetting()
 		{
-			if (string.IsNullOrEmpty(IntellectRoot.ConfigFile))
+			if (string.IsNullOrEmpty(IntellectRoot.Root))
 			{
 				return;
 			}
