@@ -22,7 +22,7 @@ namespace VehiclePlateSearch.Misc
       get { return _fields; }
       set { _fields = value; }
     }
-    Select _fieldsSelected = new Select();
+    Select _fieldsSelected = null;
 
     public Select FieldsContacts
     {
