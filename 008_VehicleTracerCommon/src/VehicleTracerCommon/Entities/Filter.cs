@@ -128,12 +128,13 @@ namespace VehicleTracerCommon.Entities
         }
 
         /// <summary>
-        /// Only the comparers are cleared. _criteriaList keeps its entries.
+        /// The comparers and _criteriaList are cleared.
         /// </summary>
         public void Reset()
         {
             comparerMethodList.Clear();
             comparerPropertyList.Clear();
+            _criteriaList.Clear();
         }
 
         /// <summary>
