@@ -579,7 +579,7 @@ namespace VehicleTracerCommon.GUI
                 // equality from taking part.
                 if ((object)_savePreview == (object)DEFAULT_PREVIEW)
                 {
-                    var mainImage = Image.Image;
+                    var mainImage = Image != null ? Image.Image : null;
 
                     // With no frame the shared placeholder is returned and the scaling is tried
                     // again on the next access.
