@@ -183,8 +183,8 @@ namespace VehicleTracerCommon.GUI
 
         gradient = _msg.AlarmGradient;
         Description = SpeedInDescription ? _msg.PlateAndSpeed : _msg.Message.Plate;
-        fillPictureBox(pictureBox, _msg.Image.Image);
-        fillPictureBox(pictureBoxSecondary, _msg.SecondaryImage.Image);
+        fillPictureBox(pictureBox, _msg.Image != null ? _msg.Image.Image : null);
+        fillPictureBox(pictureBoxSecondary, _msg.SecondaryImage != null ? _msg.SecondaryImage.Image : null);
         if (this.OnChangeSize != null)
         {
           // Each photo present adds its column width plus 9. For example, two 300-wide columns
@@ -204,6 +204,10 @@ namespace VehicleTracerCommon.GUI
         if (_msg.PlatePlace != null)
         {
           platePlace.Image = _msg.PlatePlace.Image;
+        }
+        else
+        {
+          platePlace.Image = null;
         }
       }
       else
