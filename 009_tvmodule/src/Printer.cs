@@ -237,7 +237,7 @@ namespace tv_module
                         using (System.Drawing.Image img = new System.Drawing.Bitmap(frame))
                         {
                             img.Save(ms, frame.RawFormat);
-                            return Convert.ToBase64String(ms.GetBuffer());
+                            return Convert.ToBase64String(ms.ToArray());
                         }
                     }
                 }
