@@ -81,18 +81,19 @@ namespace IntellectCA
 
         public List<string> GetDBNamesList()
         {
-            SqlCommand cmd = new SqlCommand("select * from master.dbo.sysdatabases", m_Connection);
-            SqlDataReader sqldr = cmd.ExecuteReader();
-
-            var SqlDBList = new List<string>();
-            if (sqldr != null)
-                while (sqldr.Read())
-                {
-                    // Names are lowercased so they match the lowercased selection in
-                    // CreateNewCSString.
-                    SqlDBList.Add(sqldr["name"].ToString().ToLower());
-                }
-            return SqlDBList;
+            using (SqlCommand cmd = new SqlCommand("select * from master.dbo.sysdatabases", m_Connection))
+            using (SqlDataReader sqldr = cmd.ExecuteReader())
+            {
+                var SqlDBList = new List<string>();
+                if (sqldr != null)
+                    while (sqldr.Read())
+                    {
+                        // Names are lowercased so they match the lowercased selection in
+                        // CreateNewCSString.
+                        SqlDBList.Add(sqldr["name"].ToString().ToLower());
+                    }
+                return SqlDBList;
+            }
         }
 
         public static List<string> GetWMILocalSQLInstances()
@@ -162,7 +163,8 @@ namespace IntellectCA
                 if (!String.IsNullOrEmpty(version) && new Version(((DataRow)row)["Version"].ToString()).Major >= SQL_INSTANCE_MIN_VERSION)
                 {
                     var instance_name = ((DataRow)row)["ServerName"].ToString();
-                    string sqlInstance = string.Format("{0}\\{1}", instance_name, ((DataRow)row)["InstanceName"]);
+                    var inst_name = ((DataRow)row)["InstanceName"].ToString();
+                    string sqlInstance = String.IsNullOrEmpty(inst_name) ? instance_name : string.Format("{0}\\{1}", instance_name, inst_name);
                     bool flag_no_local_instance = false;
                     if (loggingSession != null)
                     {
@@ -173,7 +175,7 @@ namespace IntellectCA
 
                     if (instance_name == System.Environment.MachineName)
                     {
-                        sqlInstance = string.Format("(local)\\{0}", ((DataRow)row)["InstanceName"]);
+                        sqlInstance = String.IsNullOrEmpty(inst_name) ? "(local)" : string.Format("(local)\\{0}", inst_name);
                         // Local instances are put at the front so they appear first.
                         sqlList.Insert(0, sqlInstance);
                     }
