@@ -238,7 +238,11 @@ namespace IntellectDatabaseCA
                         }
                     }
                 }
-                catch (Exception) { }
+                catch (Exception ex)
+                {
+                    HelpFunctions.Log(session, ex.Message, logit: true);
+                    return ActionResult.Failure;
+                }
                 HelpFunctions.StartInstallationProcess(idb_path, "/repair", true);
             }
             return ActionResult.Success;
