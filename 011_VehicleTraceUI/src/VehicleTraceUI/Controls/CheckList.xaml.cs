@@ -71,11 +71,13 @@ namespace VehicleTraceUI.Controls
     public void SetCheck( int index, bool isChecked )
     {
       Items[index].IsChecked = isChecked;
+      itemsChanged();
     }
 
     public void SetAll( bool isChecked )
     {
       foreach( var item in Items ) item.IsChecked = isChecked;
+      itemsChanged();
     }
 
     public int Count       { get { return Items.Count; } }
