@@ -54,7 +54,7 @@ namespace VehicleTraceUI.Controls
 
   private void onUnloaded(object sender, RoutedEventArgs e)
   {
-   _messageSource = null;
+   MessageSource = null;
   }
 
   /// <summary>
