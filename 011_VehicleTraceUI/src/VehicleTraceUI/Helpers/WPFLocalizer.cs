@@ -26,8 +26,11 @@ namespace VehicleTraceUI.Helpers
 
         public static void Dispose()
         {
-            if (Application.Current != null)
-                Application.Current.Shutdown();
+            if (s_createdApp != null)
+            {
+                s_createdApp.Shutdown();
+                s_createdApp = null;
+            }
         }
 
         // -------- private -------------
@@ -35,11 +38,13 @@ namespace VehicleTraceUI.Helpers
         private const string LOC_DICTIONARY = "VehicleTracerUILocalize.xaml";
         private const string DEFAULT_URI = "pack://application:,,,/VehicleTraceUI;component/{0}";
 
+        private static Application s_createdApp;
+
         private static void assureApplication()
         {
             if (Application.Current == null)
             {
-                new Application();
+                s_createdApp = new Application();
                 // Explicit shutdown keeps the created Application alive when windows close;
                 // Dispose ends it.
                 Application.Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
