@@ -26,10 +26,14 @@ namespace VehicleTraceUI {
                 string registryPath = ("SOFTWARE\\NorviVio\\PSIM").Replace("SOFTWARE\\", "SOFTWARE\\WOW6432Node\\") + "\\URMLPR";
                 object val = Registry.GetValue("HKEY_LOCAL_MACHINE\\" + registryPath, "VehicleTracer.DisableAutoScrollLineUp", null);
                 if(val == null) {
-                    Registry.SetValue("HKEY_LOCAL_MACHINE\\" + registryPath, "VehicleTracer.DisableAutoScrollLineUp", "0");
+                    try {
+                        Registry.SetValue("HKEY_LOCAL_MACHINE\\" + registryPath, "VehicleTracer.DisableAutoScrollLineUp", "0");
+                    } catch(UnauthorizedAccessException) {
+                    } catch(System.Security.SecurityException) {
+                    }
                 }else {
                     int i;
-                    if(int.TryParse((string)val, out i)) {
+                    if(int.TryParse(Convert.ToString(val), out i)) {
                         disAutoScrollLineUp = (i != 0);
                     }
                 }
@@ -163,8 +167,8 @@ namespace VehicleTraceUI {
             // Entering trace mode drops the remembered index and the selection, then scrolls to
             // the top. Leaving it only anchors.
             if(val) {
-                obj._lastSelectedIndex = NO_SEL;
                 obj.SelectedItem = null;// clear selection after set Trace
+                obj._lastSelectedIndex = NO_SEL;
                 if(obj._scroll != null) {
                     obj._scroll.ScrollToHome();
                 }
