@@ -18,6 +18,7 @@ namespace Lprdb.ImplementClient
 
         public override string ToSql()
         {
+            string orderBy = string.Empty;
             if (Method != EQueryMethod.SEARCH_AS_SQL)
             {
                 switch (Method)
@@ -47,13 +48,14 @@ namespace Lprdb.ImplementClient
                             whereStatement += string.Format(" LOWER({0}) like LOWER('{1}') ", PlateField, escape(Convert.ToString(item)));
                         }
                         
-                        Where = string.Format(" where {1} order by {0}", PlateField, whereStatement);
+                        Where = string.Format(" where ({1}) ", PlateField, whereStatement);
+                        orderBy = string.Format(" order by {0}", PlateField);
                         break;
                     default:
                         throw new NotSupportedException();
                 }
             }
-            return base.ToSql();
+            return base.ToSql() + orderBy;
         }
 
         protected override string FormatMaxItem
@@ -61,7 +63,7 @@ namespace Lprdb.ImplementClient
             get
             {
                 if (MaxItems > 0)
-                    return String.Format(" AND ROWNUM < {0}", MaxItems);
+                    return String.Format(" AND ROWNUM <= {0}", MaxItems);
                 return base.FormatMaxItem;
             }
         }
