@@ -80,18 +80,23 @@ namespace Lprdb.ImplementClient
                     cmd = _command.Dequeue();
                 }
 
-                if (cmd != null)
+                try
                 {
-                    _queryNumber.Execute(cmd);
-                }
-
-                lock (_command)
-                {
-                    // The reset happens under the same lock as Enqueue, so a Push cannot slip in
-                    // between the empty check and the reset.
-                    if (!_command.Any()) // no queue
+                    if (cmd != null)
                     {
-                        _pushEvent.Reset();
+                        _queryNumber.Execute(cmd);
+                    }
+                }
+                finally
+                {
+                    lock (_command)
+                    {
+                        // The reset happens under the same lock as Enqueue, so a Push cannot slip in
+                        // between the empty check and the reset.
+                        if (!_command.Any()) // no queue
+                        {
+                            _pushEvent.Reset();
+                        }
                     }
                 }
             }
