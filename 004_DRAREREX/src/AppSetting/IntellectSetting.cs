@@ -67,9 +67,8 @@ namespace DRAREREX.AppSetting
 
         public IntellectSetting()
         {
-            // ConfigFile is never empty because it always contains the file name, so this branch
-            // always runs.
-            if (!string.IsNullOrEmpty(IntellectRoot.ConfigFile))
+            // With no product.config found the settings stay empty.
+            if (!string.IsNullOrEmpty(IntellectRoot.Root))
             {
                 IAppSettingConfig config = Helpers.GetCurrentSetting(IntellectRoot.ConfigFile);
 
@@ -78,8 +77,9 @@ namespace DRAREREX.AppSetting
                     throw new Exception("Something wrong with product.config");
                 }
 
-                // A config with no <add> elements leaves item null and this loop throws; duplicate
+                // A config with no <add> elements leaves item null and adds no keys; duplicate
                 // keys keep the last value.
+                if (config.item != null)
                 foreach (IAppConfigItem it in config.item)
                     this.AppConfig[it.Key] = it.Value;
             }
@@ -144,10 +144,10 @@ namespace DRAREREX.AppSetting
         public Int32 LCID => IntellectCultureInfo.LCID;
 
         /// <summary>
-        /// Adds 0x4 shifted into bits 8–11 of the LCID; e.g. LCID 0x0419 becomes 0x0419 | 0x0400 =
-        /// 0x0419, while 0x0009 becomes 0x0409.
+        /// Adds 0x4 shifted into bits 8–11 of a neutral LCID; e.g. 0x0009 becomes 0x0409, while a
+        /// specific LCID such as 0x0809 stays as it is.
         /// </summary>
-        public Int32 LCIDForThread => LCID | (0x4 << 8);
+        public Int32 LCIDForThread => (LCID & 0xFC00) == 0 ? LCID | (0x4 << 8) : LCID;
 
         public static IntellectSetting Get() => _settings;
     }
