@@ -77,10 +77,18 @@ namespace DRAREREX.LocalizationForm
     public ResourceManager GetResourceManager(Type resourceType, CultureInfo culture)
     {
       // Tries, in order, a satellite resource named after the type and culture, then the same with
-      // the type name doubled, then the neutral resources embedded in the type's own assembly; the
-      // satellite file is loaded again for each try.
-      return getResource(LoadAssembly(culture), string.Format("{0}.{1}", resourceType.FullName, culture.Name)) ??
-             getResource(LoadAssembly(culture), string.Format("{0}.{1}", resourceType.FullName + "." + resourceType.FullName, culture.Name)) ??
+      // the type name doubled, then the neutral resources embedded in the type's own assembly; a
+      // missing satellite file skips both satellite tries.
+      Assembly satellite = null;
+      try
+      {
+        satellite = LoadAssembly(culture);
+      }
+      catch (IOException)
+      {
+      }
+      return (satellite == null ? null : getResource(satellite, string.Format("{0}.{1}", resourceType.FullName, culture.Name)) ??
+             getResource(satellite, string.Format("{0}.{1}", resourceType.FullName + "." + resourceType.FullName, culture.Name))) ??
              getResource(resourceType.Assembly, resourceType.FullName);
     }
 

@@ -70,8 +70,17 @@ namespace DRAREREX.LocalizationForm
 		public ResourceManager GetResourceManager(System.Type resourceType, CultureInfo culture)
 		{
 			// Lookup order: "<Type>.<culture>" in the satellite, then "<Type>.<Type>.<culture>" in
-			// the satellite, then "<Type>" in the type's own assembly.
-			return getResource(LoadAssembly(culture), string.Format("{0}.{1}", resourceType.FullName, culture.Name)) ?? (getResource(LoadAssembly(culture), string.Format("{0}.{1}", resourceType.FullName + "." + resourceType.FullName, culture.Name)) ?? getResource(resourceType.Assembly, resourceType.FullName));
+			// the satellite, then "<Type>" in the type's own assembly. A missing satellite file
+			// skips both satellite lookups.
+			Assembly satellite = null;
+			try
+			{
+				satellite = LoadAssembly(culture);
+			}
+			catch (IOException)
+			{
+			}
+			return (satellite == null ? null : getResource(satellite, string.Format("{0}.{1}", resourceType.FullName, culture.Name)) ?? getResource(satellite, string.Format("{0}.{1}", resourceType.FullName + "." + resourceType.FullName, culture.Name))) ?? getResource(resourceType.Assembly, resourceType.FullName);
 		}
 
 		private ResourceManager getResource(Assembly assembly, string resourceName)
