@@ -80,13 +80,21 @@ namespace VehicleTracerCommon
                 object isArabic = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.Arabic", null);
                 if (isArabic == null)
                 {
-                    Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.Arabic", "0");
+                    try
+                    {
+                        Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.Arabic", "0");
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
+                    catch (System.Security.SecurityException)
+                    {
+                    }
                 }
                 else
                 {
-                    // The value must be stored as a string, because any other registry kind fails
-                    // the cast. Non-numeric text parses as 0.
-                    int.TryParse((string)isArabic, out _isArabic);
+                    // A string or a DWORD is read as its text. Non-numeric text parses as 0.
+                    int.TryParse(Convert.ToString(isArabic), out _isArabic);
                 }
                 return _isArabic;
             }
@@ -104,12 +112,21 @@ namespace VehicleTracerCommon
                     object isPersianCalendar = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.PersianCalendar", null);
                     if (isPersianCalendar == null)
                     {
-                        Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.PersianCalendar", "0");
+                        try
+                        {
+                            Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.PersianCalendar", "0");
+                        }
+                        catch (UnauthorizedAccessException)
+                        {
+                        }
+                        catch (System.Security.SecurityException)
+                        {
+                        }
                     }
                     else
                     {
                         int isPersian;
-                        if (int.TryParse((string)isPersianCalendar, out isPersian))
+                        if (int.TryParse(Convert.ToString(isPersianCalendar), out isPersian))
                             _isPersianCalendar = isPersian != 0;
                     }
 
@@ -130,12 +147,21 @@ namespace VehicleTracerCommon
                     object isRightToLeft = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.RightToLeft", null);
                     if (isRightToLeft == null)
                     {
-                        Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.RightToLeft", "1");
+                        try
+                        {
+                            Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.RightToLeft", "1");
+                        }
+                        catch (UnauthorizedAccessException)
+                        {
+                        }
+                        catch (System.Security.SecurityException)
+                        {
+                        }
                     }
                     else
                     {
                         int isRight;
-                        if (int.TryParse((string)isRightToLeft, out isRight))
+                        if (int.TryParse(Convert.ToString(isRightToLeft), out isRight))
                             _isRightToLeft = isRight != 0;
                     }
                 }
@@ -155,12 +181,21 @@ namespace VehicleTracerCommon
                     object isShowDataFile = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehicleTracer.ShowDataFile", null);
                     if (isShowDataFile == null)
                     {
-                        Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehicleTracer.ShowDataFile", "0");
+                        try
+                        {
+                            Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehicleTracer.ShowDataFile", "0");
+                        }
+                        catch (UnauthorizedAccessException)
+                        {
+                        }
+                        catch (System.Security.SecurityException)
+                        {
+                        }
                     }
                     else
                     {
                         int isShow;
-                        if (int.TryParse((string)isShowDataFile, out isShow))
+                        if (int.TryParse(Convert.ToString(isShowDataFile), out isShow))
                             _isShowDataFile = isShow != 0;
                     }
                 }
