@@ -269,6 +269,22 @@ namespace Tests
             var read = FigureFactory.FiguresFromData(new XmlStringSerializer<FiguresData>(saved.GetParamFromBase64(ZonesPlugin.AREA)).Deserialize());
             Assert.Equal(zones.Select(Text).OrderBy(t => t), read.Select(Text).OrderBy(t => t));
             Assert.Equal(new[] { "Zone 1", "Zone 3" }, read.Select(f => f.Caption).OrderBy(c => c));
+
+            // OK without opening the settings tab keeps the settings.
+            var again = new ZonesPlugin();
+            var ok = new Timer { Interval = 200 };
+            ok.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<AreaSelector.GUI.DT_ServerZonesForm>().FirstOrDefault();
+                if (form == null)
+                    return;
+                ok.Stop();
+                form.DialogResult = DialogResult.OK;
+            };
+            ok.Start();
+            again.OnPanelLoad(saved.ToString());
+            ok.Dispose();
+            Assert.Contains("\"FIRST\":{\"id\":\"FIRST\",\"direction\":\"to_camera\",\"ruler\":\"SECOND\",\"width\":\"4\",\"height\":\"2\"}", new Msg(again.OnPanelSave()).GetParam(ZonesPlugin.ZONE_PARAMS));
         }
     }
 }

@@ -210,6 +210,12 @@ namespace Tests
                 var message = tracer.Until(() => client.EventManager["m9"]);
                 Assert.Equal("wanted.wav", ((IAlarmWithSound)message.Alarm).Sound);
                 Assert.Equal(ErrorStatus.Ok, status());
+                // A list whose filter is set before its manager, as the alarm window's, lists it.
+                var alarmFilter = new Filter<ITracerMessage>(new RepositoryCriteries());
+                alarmFilter.AddCriteria("IntAlarmType", FilterOperation.NotEqual, AlarmFactory.EmptyAlarm().ToInt());
+                var alarms = new VehicleTracer.GUI.MessagesList { Filter = alarmFilter };
+                alarms.TracerManager = client;
+                Assert.True(alarms.ContainsKey("m9"));
 
                 beat("OnBeatMissed");
                 Assert.Equal(ErrorStatus.Critical, status());
@@ -278,6 +284,9 @@ namespace Tests
         {
             using (var tracer = new Tracer())
             {
+                // A change that comes while no client exists leaves later ones of its guid going out.
+                var guid = Guid.NewGuid();
+                tracer.Core.Send("VEHICLE_TRACER|1|PROCESS_EVENT_CHANGED|guid<" + guid + ">,event_id<m0>,processing_time<2026-12-13T09:00:00.000>");
                 var first = tracer.Setup("1");
                 var second = tracer.Setup("2");
                 // The names VehicleTraceUI gives the changes.
@@ -290,7 +299,7 @@ namespace Tests
 
                 foreach (var client in new[] { first, second })
                     client.EventManager.SetEvent(Detection("m2").CreateTracerMessage(client));
-                tracer.Core.Send("VEHICLE_TRACER|1|PROCESS_EVENT_CHANGED|guid<" + Guid.NewGuid() + ">,event_id<m2>,processing_time<2026-12-13T10:00:00.000>");
+                tracer.Core.Send("VEHICLE_TRACER|1|PROCESS_EVENT_CHANGED|guid<" + guid + ">,event_id<m2>,processing_time<2026-12-13T10:00:00.000>");
                 Assert.NotNull(tracer.Until(() => second.EventManager["m2"].IsAccepted ? "accepted" : null));
                 Assert.True(first.EventManager["m2"].IsAccepted);
             }
