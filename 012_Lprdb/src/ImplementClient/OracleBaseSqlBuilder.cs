@@ -48,7 +48,7 @@ namespace Lprdb.ImplementClient
                             whereStatement += string.Format(" LOWER({0}) like LOWER('{1}') ", PlateField, escape(Convert.ToString(item)));
                         }
                         
-                        Where = string.Format(" where ({1}) ", PlateField, whereStatement);
+                        Where = string.Format(" where ({0}) ", whereStatement);
                         orderBy = string.Format(" order by {0}", PlateField);
                         break;
                     default:
