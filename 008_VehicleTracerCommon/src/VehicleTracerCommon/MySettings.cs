@@ -11,8 +11,8 @@ namespace VehicleTracerCommon
 {
     /// <summary>
     /// Display options live as string values under one HKLM key, with WOW6432Node inserted after
-    /// SOFTWARE. When a value is missing, the getter writes its default back, so the process needs
-    /// write access to that key.
+    /// SOFTWARE. When a value is missing, the getter writes its default back where the process may
+    /// write that key.
     /// </summary>
     public static class MySettings
     {
@@ -80,16 +80,7 @@ namespace VehicleTracerCommon
                 object isArabic = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.Arabic", null);
                 if (isArabic == null)
                 {
-                    try
-                    {
-                        Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.Arabic", "0");
-                    }
-                    catch (UnauthorizedAccessException)
-                    {
-                    }
-                    catch (System.Security.SecurityException)
-                    {
-                    }
+                    writeDefault("VehiclePlateSearch.Arabic", "0");
                 }
                 else
                 {
@@ -112,16 +103,7 @@ namespace VehicleTracerCommon
                     object isPersianCalendar = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.PersianCalendar", null);
                     if (isPersianCalendar == null)
                     {
-                        try
-                        {
-                            Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.PersianCalendar", "0");
-                        }
-                        catch (UnauthorizedAccessException)
-                        {
-                        }
-                        catch (System.Security.SecurityException)
-                        {
-                        }
+                        writeDefault("VehiclePlateSearch.PersianCalendar", "0");
                     }
                     else
                     {
@@ -147,16 +129,7 @@ namespace VehicleTracerCommon
                     object isRightToLeft = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.RightToLeft", null);
                     if (isRightToLeft == null)
                     {
-                        try
-                        {
-                            Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehiclePlateSearch.RightToLeft", "1");
-                        }
-                        catch (UnauthorizedAccessException)
-                        {
-                        }
-                        catch (System.Security.SecurityException)
-                        {
-                        }
+                        writeDefault("VehiclePlateSearch.RightToLeft", "1");
                     }
                     else
                     {
@@ -181,16 +154,7 @@ namespace VehicleTracerCommon
                     object isShowDataFile = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehicleTracer.ShowDataFile", null);
                     if (isShowDataFile == null)
                     {
-                        try
-                        {
-                            Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", "VehicleTracer.ShowDataFile", "0");
-                        }
-                        catch (UnauthorizedAccessException)
-                        {
-                        }
-                        catch (System.Security.SecurityException)
-                        {
-                        }
+                        writeDefault("VehicleTracer.ShowDataFile", "0");
                     }
                     else
                     {
@@ -200,6 +164,23 @@ namespace VehicleTracerCommon
                     }
                 }
                 return _isShowDataFile == true;
+            }
+        }
+
+        /// <summary>
+        /// Writes a missing value's default; a user who may not write the key keeps it unwritten.
+        /// </summary>
+        private static void writeDefault(string name, string value)
+        {
+            try
+            {
+                Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + @"SOFTWARE\NorviVio\PSIM".Replace(@"SOFTWARE\", @"SOFTWARE\WOW6432Node\") + @"\URMLPR", name, value);
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+            catch (System.Security.SecurityException)
+            {
             }
         }
     }
