@@ -70,8 +70,8 @@ namespace AreaSelector.GUI
             _directionVales = new Dictionary<string, string>
                               {
                                   { DEFAULT_DIRECTION_KEY, DEFAULT_DIRECTION_VALUE },
-                                  { StringResource.from_camera, "to_camera" },
-                                  { StringResource.to_camera, "from_camera" }
+                                  { StringResource.from_camera, "from_camera" },
+                                  { StringResource.to_camera, "to_camera" }
                               };
             _showed = new Dictionary<EFigure, bool>
                       {
