@@ -199,6 +199,10 @@ namespace Tests
                 first.Controls.OfType<Button>().Single().PerformClick();
                 Assert.Equal(Zone.FIRST, removed);
                 Assert.Empty(area.Figures);
+
+                // A zone whose id has no cell is dropped, as an unknown id is.
+                controller.Setup(new[] { Quadrilateral("NONE", 0.2), Quadrilateral("SECOND", 0.5) });
+                Assert.Equal(new[] { "SECOND" }, controller.Figures.Select(f => f.Id));
             }
         }
     
@@ -225,7 +229,7 @@ namespace Tests
             message.SetParam(ZonesPlugin.AREA_RULER, Figures64(Quadrilateral("SECOND", 0.3)));
             message.SetParam(ZonesPlugin.ZONE_PARAMS, "{\"FIRST\":{\"id\":\"FIRST\",\"direction\":\"to_camera\",\"ruler\":\"SECOND\",\"width\":\"3\",\"height\":\"2\"}}");
             bool hadFrames = false;
-            string startText = null;
+            string startText = null, direction = null;
             int cells = 0, ticks = 0;
             System.Exception failure = null;
             var timer = new Timer { Interval = 200 };
@@ -246,6 +250,7 @@ namespace Tests
                     var tabs = (TabControl)form.Controls.Find("tabControl1", true).Single();
                     tabs.SelectedIndex = 2;
                     var grid = (DataGridView)form.Controls.Find("dataGridView1", true).Single();
+                    direction = (string)grid.Rows[0].Cells[1].Value;
                     grid.Rows[0].Cells[3].Value = "4";
                     tabs.SelectedIndex = 0;
                 }
@@ -265,6 +270,7 @@ namespace Tests
             Assert.Null(failure);
             Assert.Equal(8, cells);
             Assert.Equal("Start video", startText);
+            Assert.Equal("To camera", direction);
             Assert.Contains("\"FIRST\":{\"id\":\"FIRST\",\"direction\":\"to_camera\",\"ruler\":\"SECOND\",\"width\":\"4\",\"height\":\"2\"}", saved.GetParam(ZonesPlugin.ZONE_PARAMS));
             var read = FigureFactory.FiguresFromData(new XmlStringSerializer<FiguresData>(saved.GetParamFromBase64(ZonesPlugin.AREA)).Deserialize());
             Assert.Equal(zones.Select(Text).OrderBy(t => t), read.Select(Text).OrderBy(t => t));

@@ -34,8 +34,8 @@ namespace Figures.GUI
 			_cells.Values.ToList().ForEach(cell => addCell(cell));
 		}
 		/// <summary>
-		/// Ids that do not parse as T are dropped, and a later figure with the same parsed id
-		/// replaces an earlier one.
+		/// Ids that do not parse as T, or that have no cell, are dropped, and a later figure with
+		/// the same parsed id replaces an earlier one.
 		/// </summary>
 		public void Setup(IFigure[] figures)
 		{
@@ -61,7 +61,7 @@ namespace Figures.GUI
 							// int itself.
 							type = (T)(object)value;
 						}
-						if (ok)
+						if (ok && _cells.ContainsKey(type))
 						{
 							_figures[type] = figure;
 							_areaControl.Figures.Add(figure);
