@@ -107,14 +107,14 @@ namespace DBConnectionMngr
     // get a stored procedure instance
     public IStoredProcedure GetSP(string spName, int timeout)
     {
-      // Commands created here are not enlisted in the current transaction.
-      return new SQLStoredProcedure(connection, spName, timeout);
+      // Commands created here are enlisted in the transaction in progress, if any.
+      return new SQLStoredProcedure(connection, spName, timeout, transaction);
     }
 
     // get a query instance
     public IQuery GetQuery(int timeout)
     {
-      return new SQLQueryImpl(connection, string.Empty, timeout);
+      return new SQLQueryImpl(connection, string.Empty, timeout, transaction);
     }
     #endregion
 

@@ -10,10 +10,10 @@ namespace DBConnectionMngr
     /// <summary>
     /// The SQL text may be empty here and set later with SetCommand.
     /// </summary>
-    public SQLQueryImpl(SqlConnection dbConn, string sql, int timeout)
+    public SQLQueryImpl(SqlConnection dbConn, string sql, int timeout, SqlTransaction transaction)
     {
       _connection = dbConn;
-      _cmd = new SqlCommand(sql, _connection);
+      _cmd = new SqlCommand(sql, _connection, transaction);
       _cmd.CommandType = CommandType.Text;
       _cmd.CommandTimeout = timeout;
     }

@@ -10,10 +10,10 @@ namespace DBConnectionMngr
     /// <summary>
     /// spName is the procedure name; parameters are added through SetParam.
     /// </summary>
-    public SQLStoredProcedure(SqlConnection dbConn, string spName, int timeout)
+    public SQLStoredProcedure(SqlConnection dbConn, string spName, int timeout, SqlTransaction transaction)
     {
       _connection = dbConn;
-      _cmd = new SqlCommand(spName, _connection);
+      _cmd = new SqlCommand(spName, _connection, transaction);
       _cmd.CommandType = CommandType.StoredProcedure;
       _cmd.CommandTimeout = timeout;
     }
