@@ -136,8 +136,8 @@ namespace Tests
                 take();
                 frames.Clear();
                 var dropped = DateTime.Now;
-                device.StandardInput.WriteLine("drop 3");
-                Assert.Equal("[device] link dropped for 3 s", device.StandardOutput.ReadLine());
+                device.StandardInput.WriteLine("drop 4");
+                Assert.Equal("[device] link dropped for 4 s", device.StandardOutput.ReadLine());
                 Assert.NotNull(Poll.Until(() => { take(); return frames.Count >= 3 && frames.Last().Item3 == frames.Last().Item4 ? "" : null; }, 20));
                 Assert.All(frames, f => Assert.InRange(f.Item1, dropped.AddSeconds(-2), dropped.AddSeconds(5)));
                 Assert.All(frames, f => Assert.Equal(new byte[] { 0xFF, 0xD8 }, f.Item2.Take(2)));
